@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public static class BunnyAnimationNames
+{
+	public static string attack = "attack";
+	public static string idle = "idle";
+}

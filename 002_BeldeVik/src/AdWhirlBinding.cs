@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no members; nothing here calls into any ad client.
+/// </summary>
+public class AdWhirlBinding
+{
+}

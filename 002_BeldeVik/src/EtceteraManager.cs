@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty MonoBehaviour: attaching it adds no fields or Unity callbacks.
+/// </summary>
+public class EtceteraManager : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Component with no members; adding it to an object gives no behavior.
+/// </summary>
+public class FZAdwhirlAdapter : MonoBehaviour
+{
+}

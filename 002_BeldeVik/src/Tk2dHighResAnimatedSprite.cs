@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class Tk2dHighResAnimatedSprite : MonoBehaviour
+{
+    public string highResAnimationName = string.Empty;
+
+    private void Start()
+    {
+        // Swaps the animation library once, only when the saved device flag is "new" and a name is
+        // set.
+        if (PlayerPrefs.GetString("deviceOldNew") == "new" && this.highResAnimationName != string.Empty)
+        {
+            string text = "Animations/" + this.highResAnimationName;
+            tk2dSpriteAnimation anim = (tk2dSpriteAnimation)Resources.Load(text, typeof(tk2dSpriteAnimation));
+            base.GetComponent<tk2dAnimatedSprite>().anim = anim;
+        }
+    }
+
+    private void Update()
+    {
+    }
+}

@@ -259,11 +259,11 @@ public abstract class BaseWeapon : MonoBehaviour {
 			if (Vector3.Distance(lastTrailPos,transform.position)>trailSpacing){
 				PoolableObject trail;
 				if (currentParticleN<4) {
-					trail=FindFreeTrailFromPool(TrailTypes.WhiteSmoke);
+					trail=FindFreeTrailFromPool(TrailTypes.TrailLarge);
 					currentParticleN++;
 				
 				} else {
-					trail=FindFreeTrailFromPool(TrailTypes.RedSmoke);
+					trail=FindFreeTrailFromPool(TrailTypes.TrailSmall);
 					currentParticleN=0;
 				}
 				if (trail==null){
@@ -325,7 +325,7 @@ public abstract class BaseWeapon : MonoBehaviour {
 					if (dist<controllers.gameController.weaponRange[weaponType]){
 					
 						
-						if(weaponType ==WeaponTypes.Axe || weaponType == WeaponTypes.Spear || weaponType == WeaponTypes.Torch || weaponType ==WeaponTypes.TNT) {
+						if(weaponType ==WeaponTypes.Axe || weaponType == WeaponTypes.DoubleAxe || weaponType == WeaponTypes.Torch || weaponType ==WeaponTypes.TNT) {
 							Debug.Log("damaging head with "+weaponType);
 							controllers.gameController.zombieAIs[i].DamageHead(weaponType,damage);
 							AttemptSetAflame(i);
@@ -344,13 +344,13 @@ public abstract class BaseWeapon : MonoBehaviour {
 					
 					
 						//weapon specific damage
-						if(weaponType ==WeaponTypes.Axe || weaponType == WeaponTypes.Dagger || weaponType == WeaponTypes.Suriken || weaponType ==WeaponTypes.Wood || weaponType ==WeaponTypes.Rock || weaponType ==WeaponTypes.TNT) {
+						if(weaponType ==WeaponTypes.Axe || weaponType == WeaponTypes.SawBlade || weaponType == WeaponTypes.Suriken || weaponType ==WeaponTypes.Anvil || weaponType ==WeaponTypes.Rock || weaponType ==WeaponTypes.TNT) {
 							AttemptSetAflame(i);
 							Debug.Log("damaging body with "+weaponType);
 							
 							// Wood still counts as a hit and can set a zombie aflame, but deals no
 							// body damage.
-							if (weaponType != WeaponTypes.Wood)
+							if (weaponType != WeaponTypes.Anvil)
 								controllers.gameController.zombieAIs[i].DamageBody(weaponType,damage);
 						
 							controllers.gameView.StartReturningToCatapult();
@@ -410,7 +410,7 @@ public abstract class BaseWeapon : MonoBehaviour {
 					if (dist<WeaponsInfo.GetExplosionRange(weaponType)){
 					
 						
-						if(weaponType ==WeaponTypes.Axe || weaponType == WeaponTypes.Spear || weaponType == WeaponTypes.Torch || weaponType ==WeaponTypes.TNT) {
+						if(weaponType ==WeaponTypes.Axe || weaponType == WeaponTypes.DoubleAxe || weaponType == WeaponTypes.Torch || weaponType ==WeaponTypes.TNT) {
 							AttemptSetAflame(i);
 							controllers.gameController.zombieAIs[i].DamageHead(weaponType,damage);
 							Debug.Log("damaging head with "+weaponType);
@@ -427,7 +427,7 @@ public abstract class BaseWeapon : MonoBehaviour {
 					
 					
 						//weapon specific damage
-						if(weaponType ==WeaponTypes.Axe || weaponType == WeaponTypes.Dagger || weaponType == WeaponTypes.Suriken || weaponType ==WeaponTypes.Wood || weaponType ==WeaponTypes.Rock || weaponType ==WeaponTypes.TNT) {
+						if(weaponType ==WeaponTypes.Axe || weaponType == WeaponTypes.SawBlade || weaponType == WeaponTypes.Suriken || weaponType ==WeaponTypes.Anvil || weaponType ==WeaponTypes.Rock || weaponType ==WeaponTypes.TNT) {
 							AttemptSetAflame(i);
 							controllers.gameController.zombieAIs[i].DamageBody(weaponType,damage);
 							Debug.Log("damaging body with "+weaponType);
@@ -452,7 +452,7 @@ public abstract class BaseWeapon : MonoBehaviour {
 					if (dist<(controllers.gameController.weaponRange[weaponType]*3)){
 					
 						
-						if(weaponType ==WeaponTypes.Axe || weaponType == WeaponTypes.Spear || weaponType == WeaponTypes.Torch || weaponType ==WeaponTypes.TNT) {
+						if(weaponType ==WeaponTypes.Axe || weaponType == WeaponTypes.DoubleAxe || weaponType == WeaponTypes.Torch || weaponType ==WeaponTypes.TNT) {
 							AttemptSetBossAflame();
 							Debug.Log("damaging head with "+weaponType);
 							// Boss damage takes only the weapon type; the damage set by SetDamage
@@ -472,7 +472,7 @@ public abstract class BaseWeapon : MonoBehaviour {
 					
 					
 						//weapon specific damage
-						if(weaponType ==WeaponTypes.Axe || weaponType == WeaponTypes.Dagger || weaponType == WeaponTypes.Suriken || weaponType ==WeaponTypes.Rock  || weaponType ==WeaponTypes.TNT) {
+						if(weaponType ==WeaponTypes.Axe || weaponType == WeaponTypes.SawBlade || weaponType == WeaponTypes.Suriken || weaponType ==WeaponTypes.Rock  || weaponType ==WeaponTypes.TNT) {
 							AttemptSetBossAflame();
 							controllers.gameController.bossAI.DamageBody(weaponType);
 							Debug.Log("damaging body with "+weaponType);
@@ -482,7 +482,7 @@ public abstract class BaseWeapon : MonoBehaviour {
 							return true;
 						}
 						
-						if(weaponType ==WeaponTypes.Wood) {
+						if(weaponType ==WeaponTypes.Anvil) {
 							AttemptSetBossAflame();
 							Debug.Log("damaging body with "+weaponType);
 						

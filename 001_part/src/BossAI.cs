@@ -154,14 +154,14 @@ public class BossAI : MonoBehaviour {
 		/// </summary>
 		public void DamageHead(WeaponTypes weaponType){			
 
-				if(bossBehaviour == BossBehaviours.idleWait){
+				if(bossBehaviour == BossBehaviours.IdleWait){
 						return;
 				}
 				
 				audio.PlayOneShot(SoundsRegistry.GetRandomZombieSound());
 
 				Debug.Log("DamageHead");
-				if (weaponType == WeaponTypes.hammer) {
+				if (weaponType == WeaponTypes.Rock) {
 						headLife --;
 			
 						// With headLifeFull 3, the first hammer shows slot 2, the second slot 1,
@@ -182,7 +182,7 @@ public class BossAI : MonoBehaviour {
 								DamageBody (weaponType);
 								break;
 						}
-				} else if (weaponType == WeaponTypes.axe || weaponType == WeaponTypes.pipeAxe) {
+				} else if (weaponType == WeaponTypes.Axe || weaponType == WeaponTypes.DoubleAxe) {
 						headHitSlot2.renderer.enabled = true;
 						headHitSlot2.SetSpriteIdByName (weaponType.ToString ());
 						DetachHead ();
@@ -190,7 +190,7 @@ public class BossAI : MonoBehaviour {
 						// the cases that show marks.
 						headLife = -WeaponsInfo.GetDamage(weaponType);
           
-				} else if (weaponType == WeaponTypes.machineGun || weaponType == WeaponTypes.pistol){
+				} else if (weaponType == WeaponTypes.Suriken){
 						bodyLife -= 2;
 				}
 				
@@ -214,7 +214,7 @@ public class BossAI : MonoBehaviour {
 		}
 
 		public void DamageBody(WeaponTypes weaponType){
-				if(bossBehaviour == BossBehaviours.idleWait){
+				if(bossBehaviour == BossBehaviours.IdleWait){
 						return;
 				}
 			
@@ -224,7 +224,7 @@ public class BossAI : MonoBehaviour {
 				
 				audio.PlayOneShot(SoundsRegistry.GetRandomZombieHurtSound());
 							
-				if (weaponType == WeaponTypes.hammer || weaponType == WeaponTypes.fryingPan) {
+				if (weaponType == WeaponTypes.Rock || weaponType == WeaponTypes.Anvil) {
 						// Negative x scale means the boss faces the other way, so the front slots
 						// show the mark.
 						if (transform.localScale.x < 0) {
@@ -244,7 +244,7 @@ public class BossAI : MonoBehaviour {
 						}
 				}
 		
-				if (weaponType == WeaponTypes.hammer || weaponType == WeaponTypes.fryingPan) {
+				if (weaponType == WeaponTypes.Rock || weaponType == WeaponTypes.Anvil) {
 						if (transform.localScale.x > 0) {								
 								audio.PlayOneShot(SoundsRegistry.GetRandomZombieHurtSound());
 								
@@ -261,7 +261,7 @@ public class BossAI : MonoBehaviour {
 						}
 				}
 
-				if (weaponType == WeaponTypes.machineGun || weaponType == WeaponTypes.pistol || weaponType == WeaponTypes.rifle) {
+				if (weaponType == WeaponTypes.Suriken) {
 						bodyLife -= 2;
 				}
 				
@@ -361,7 +361,7 @@ public class BossAI : MonoBehaviour {
 				
 				
 				bossAnimation.Play(BossAnimationNames.walk);
-				bossBehaviour = BossBehaviours.walkToCatapult;
+				bossBehaviour = BossBehaviours.WalkToCatapult;
 				// Sets the hit-mark sprite scale to 384 on every walk start.
 				AttemptSetCorrectScale();
 		}
@@ -369,12 +369,12 @@ public class BossAI : MonoBehaviour {
 	
 		private void CommenceIdleWait(){
 				bossAnimation.Play(BossAnimationNames.idle);
-				bossBehaviour = BossBehaviours.idleWait;
+				bossBehaviour = BossBehaviours.IdleWait;
 		}
 	
 		private void CommenceAttackCatapult(){
 				bossAnimation.Play(BossAnimationNames.attack);
-				bossBehaviour = BossBehaviours.attackCatapult;
+				bossBehaviour = BossBehaviours.AttackCatapult;
 		
 		}
 	
@@ -392,7 +392,7 @@ public class BossAI : MonoBehaviour {
 				audio.pitch = 1;
 				audio.PlayOneShot(SoundsRegistry.GetSound("monster_eating_squirrel"));
 				bossEatTime = bossEatTimeMax;
-				bossBehaviour = BossBehaviours.eatSquirrel;
+				bossBehaviour = BossBehaviours.EatSquirrel;
 				// Takes the squirrel from the count held by zombies.
 				controllers.gameModel.squirrelsCarriedByZombies--;
 				heldSquirrel = squirrel;
@@ -500,7 +500,7 @@ public class BossAI : MonoBehaviour {
 				}
 				Debug.Log("commencing accordeon attack!");
 				MakeZombieBlue();
-				bossBehaviour = BossBehaviours.attackAccordeon;
+				bossBehaviour = BossBehaviours.AttackAccordeon;
 				attackableAccordeon = accordeon;
 		}
 	
@@ -541,12 +541,12 @@ public class BossAI : MonoBehaviour {
 						SetAFlame();
 				}
 		
-				bossBehaviour = BossBehaviours.attackRock;
+				bossBehaviour = BossBehaviours.AttackRock;
 				attackableRock = rock;
 		}
 		
 		public void CommenceAttackAnvil(Anvil anvil){
-						bossBehaviour = BossBehaviours.attackAnvil;
+						bossBehaviour = BossBehaviours.AttackAnvil;
 						attackableAnvil = anvil;
 		}
 	
@@ -554,7 +554,7 @@ public class BossAI : MonoBehaviour {
 		/// Score rises on every call while the death animation plays only once.
 		/// </summary>
 		public void CommenceDie1(){
-				bossBehaviour = BossBehaviours.die1;
+				bossBehaviour = BossBehaviours.Die1;
 		  if(!playedDeathAnim){
 		     bossAnimation[BossAnimationNames.death].wrapMode = WrapMode.Once;
 						bossAnimation.Play(BossAnimationNames.death);

@@ -159,7 +159,7 @@ public class CatapultController : MonoBehaviour
 				audioSource.Play();
 			}
 			
-			if(selectedWeapon != WeaponTypes.Null)
+			if(selectedWeapon != WeaponTypes.None)
 			{
 				catapultParts.loadedAmmo.active = true;
 				
@@ -286,7 +286,7 @@ public class CatapultController : MonoBehaviour
 	
 	public void SetCatapultEmpty()
 	{
-		selectedWeapon = WeaponTypes.Null;
+		selectedWeapon = WeaponTypes.None;
 		catapultParts.loadedAmmo.active = false;
 	} 
 	
@@ -381,7 +381,7 @@ public class CatapultController : MonoBehaviour
 		firingVelocity = bunnyDragDistance;
 		catapultState = CatapultStates.Firing;
 		
-		if(selectedWeapon != WeaponTypes.Null)
+		if(selectedWeapon != WeaponTypes.None)
 		{
 			controllers.gameController.cameraFollowProjectile = true;
 		}
@@ -410,8 +410,8 @@ public class CatapultController : MonoBehaviour
 	
 	void ClearTrails()
 	{
-		ClearTrail(TrailTypes.White);
-		ClearTrail(TrailTypes.Black);
+		ClearTrail(TrailTypes.TrailLarge);
+		ClearTrail(TrailTypes.TrailSmall);
 	}
 	
 	void ClearTrail(TrailTypes trailType)

@@ -62,7 +62,7 @@ public class ChipNDaleAI : MonoBehaviour {
 		}	
 
 		private void CommenceWaitInLair(){
-				chipNDaleBehaviour = ChipNDaleBehaviours.waitInLair;
+				chipNDaleBehaviour = ChipNDaleBehaviours.WaitInLair;
 				idleWaitMaxCurrent = idleWaitMax;
 				idleWaitTime = idleWaitMaxCurrent;
 				Vector3 vec = transform.localScale;
@@ -80,7 +80,7 @@ public class ChipNDaleAI : MonoBehaviour {
 		}
 	
 		private void CommenceWalkToSquirrel(){
-				chipNDaleBehaviour = ChipNDaleBehaviours.walkToSquirrels;		
+				chipNDaleBehaviour = ChipNDaleBehaviours.WalkToSquirrel;		
 		}
 	
 		private void WalkToSquirrel(){
@@ -99,7 +99,7 @@ public class ChipNDaleAI : MonoBehaviour {
 		}
 	
 		private void CommenceCarrySquirrelToLair(){
-				chipNDaleBehaviour = ChipNDaleBehaviours.carrySquirrelToLair;
+				chipNDaleBehaviour = ChipNDaleBehaviours.CarrySquirrelToLair;
 				controllers.gameModel.squirrelsRemaining--;
 				controllers.gameModel.squirrelsRescued++;
 				carriedSquirrel.audio.PlayOneShot(SoundsRegistry.GetSound("squirell_rescued"));
@@ -120,7 +120,7 @@ public class ChipNDaleAI : MonoBehaviour {
 
 	
 		private void CommenceEscapeToLair(){
-				chipNDaleBehaviour = ChipNDaleBehaviours.escapeToLair;
+				chipNDaleBehaviour = ChipNDaleBehaviours.EscapeToLair;
 			  TurnSquirrelsLeft();
 		}
 	

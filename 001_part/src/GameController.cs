@@ -248,7 +248,7 @@ public class GameController : MonoBehaviour
 	void InitReloadTimes ()
 	{
 		// Relies on the weapon enum being contiguous from Club to CrazyCelery.
-		for (WeaponTypes weapon=WeaponTypes.Club; weapon<=WeaponTypes.CrazyCelery; weapon++) {
+		for (WeaponTypes weapon=WeaponTypes.Axe; weapon<=WeaponTypes.BurningAccordeon; weapon++) {
 			SetCurrentReloadTimeZero (weapon);
 		}
 		weaponMasks = new WeaponButtonMask[weaponsAmount];
@@ -284,28 +284,28 @@ public class GameController : MonoBehaviour
 
 	void InitWeaponRanges ()
 	{
-		weaponRange [WeaponTypes.Club] = 60;
-		weaponRange [WeaponTypes.AnvilBomb] = 50;
+		weaponRange [WeaponTypes.Axe] = 60;
+		weaponRange [WeaponTypes.Anvil] = 50;
 		weaponRange [WeaponTypes.TNT] = 300;
-		weaponRange [WeaponTypes.KartoshkaPlug] = 0;
-		weaponRange [WeaponTypes.Boulder] = 60;
-		weaponRange [WeaponTypes.AccordionBomb] = 150;
-		weaponRange [WeaponTypes.HotPepper] = 50;
-		weaponRange [WeaponTypes.JuvenileCarrotSwarm] = 15;
-		weaponRange [WeaponTypes.SpicyCarrot] = 15;
-		weaponRange [WeaponTypes.MatureCarrots] = 35;
-		weaponRange [WeaponTypes.CarrotRocket] = 65;
-		weaponRange [WeaponTypes.GreenPea] = 15;
-		weaponRange [WeaponTypes.PeaShotgun] = 65;
-		weaponRange [WeaponTypes.Kale] = 25;
-		weaponRange [WeaponTypes.SpinachNitro] = 35;
-		weaponRange [WeaponTypes.SpinachFiesta] = 45;
-		weaponRange [WeaponTypes.SpinachPower] = 35;
+		weaponRange [WeaponTypes.Mine] = 0;
+		weaponRange [WeaponTypes.Rock] = 60;
+		weaponRange [WeaponTypes.Accordeon] = 150;
+		weaponRange [WeaponTypes.Torch] = 50;
+		weaponRange [WeaponTypes.Suriken] = 15;
+		weaponRange [WeaponTypes.BurningAxe] = 15;
+		weaponRange [WeaponTypes.DoubleAxe] = 35;
+		weaponRange [WeaponTypes.Dynamite] = 65;
+		weaponRange [WeaponTypes.Bomb] = 15;
+		weaponRange [WeaponTypes.DynamitePack] = 65;
+		weaponRange [WeaponTypes.SawBlade] = 25;
+		weaponRange [WeaponTypes.Molotov] = 35;
+		weaponRange [WeaponTypes.BurningDoubleAxe] = 45;
+		weaponRange [WeaponTypes.BurningRock] = 35;
 		// This overwrites the AccordionBomb range of 150 set above, so 55 is what takes effect.
-		weaponRange [WeaponTypes.AccordionBomb] = 55;
-		weaponRange [WeaponTypes.Grenade] = 15;
-		weaponRange [WeaponTypes.Pineapple] = 55;
-		weaponRange [WeaponTypes.CrazyCelery] = 15;
+		weaponRange [WeaponTypes.Accordeon] = 55;
+		weaponRange [WeaponTypes.Granade] = 15;
+		weaponRange [WeaponTypes.GoldenBomb] = 55;
+		weaponRange [WeaponTypes.BurningAccordeon] = 15;
 	
 	}
 
@@ -363,7 +363,7 @@ public class GameController : MonoBehaviour
 		controllers.scrollLevel.Init ();
 		controllers.gameView.Init ();
 		controllers.dragBunnyCS.Init ();
-		if(DeviceTypes.GetDeviceType()==DeviceTypesList.iphone)
+		if(DeviceTypes.GetDeviceType()==DeviceTypesList.Iphone)
 		notificationLabels.position = Utils.SetY (notificationLabels.position, -200);
 		controllers.gameView.weaponsTablePlank.gameObject.SetActiveRecursively(true);
 		CreateCatapult ();
@@ -407,7 +407,7 @@ public class GameController : MonoBehaviour
 		}
 		// The zombie slot array must exist before UpdateGame and SetGamePaused iterate it.
 		zombieAIs = new ZombieAI[maxZombies + maxBosses];
-		if(DeviceTypes.GetDeviceType()==DeviceTypesList.iphone)
+		if(DeviceTypes.GetDeviceType()==DeviceTypesList.Iphone)
 		{
 			Rect mapCameraRect=mapCamera.camera.rect;
 			mapCameraRect.x=0.55f;
@@ -418,59 +418,59 @@ public class GameController : MonoBehaviour
 		}
 		floor = GameObject.Find ("Floor").transform;
 		if (backgroundNumber == 0 || backgroundNumber == 1) {
-						if (DeviceTypes.GetDeviceType () == DeviceTypesList.iphone) {
+						if (DeviceTypes.GetDeviceType () == DeviceTypesList.Iphone) {
 								mapCameraElements.transform.localPosition = Utils.SetY (mapCameraElements.transform.localPosition, 2407.674f);
 								Debug.Log ("\tmapCameraElements.transform.position.y=" + mapCameraElements.transform.position.y);
 						}
 				}
-		if (backgroundNumber == 0 && DeviceTypes.GetDeviceType () == DeviceTypesList.ipad) {
+		if (backgroundNumber == 0 && DeviceTypes.GetDeviceType () == DeviceTypesList.Ipad) {
 			mapCamera.transform.position=new Vector3(1478.091f,-1819.547f,-924.0488f);
 						mapCameraElements.transform.localPosition = new Vector3 (216.8699f, 2348.312f, 532.6365f);
 				}
-		if (backgroundNumber == 1 && DeviceTypes.GetDeviceType() == DeviceTypesList.iphone) {
+		if (backgroundNumber == 1 && DeviceTypes.GetDeviceType() == DeviceTypesList.Iphone) {
 					controllers.gameView.parralax.miniMapbackground.transform.localPosition = Utils.SetY (controllers.gameView.parralax.miniMapbackground.transform.localPosition, 197.3007f);
 			mapCamera.transform.position=new Vector3(942.9457f,-1682.313f,-88.75f);
 			mapCameraElements.transform.localPosition=Utils.SetY(mapCameraElements.transform.localPosition,2388.253f);
 					controllers.gameView.levelMapXAdjust = 450;
-				} else if (backgroundNumber == 1 && DeviceTypes.GetDeviceType () == DeviceTypesList.ipad) {
+				} else if (backgroundNumber == 1 && DeviceTypes.GetDeviceType () == DeviceTypesList.Ipad) {
 					controllers.gameView.parralax.miniMapbackground.transform.localPosition = Utils.SetY (controllers.gameView.parralax.miniMapbackground.transform.localPosition, 197.3007f);
 			mapCamera.transform.position=new Vector3(989.6328f,-1682.313f,-924.0488f);
 					mapCameraElements.transform.localPosition = Utils.SetY (mapCameraElements.transform.localPosition, 2388.253f);
 					controllers.gameView.levelMapXAdjust = 450;
 				}
-				if (backgroundNumber == 2 && DeviceTypes.GetDeviceType () == DeviceTypesList.iphone) {
+				if (backgroundNumber == 2 && DeviceTypes.GetDeviceType () == DeviceTypesList.Iphone) {
 					chipNDalePlaceholder.localPosition = Utils.SetZ (chipNDalePlaceholder.localPosition, -270.9579f);
 					controllers.gameView.parralax.miniMapbackground.transform.localPosition = Utils.SetY (controllers.gameView.parralax.miniMapbackground.transform.localPosition, 206.4059f);
 			mapCamera.transform.position=new Vector3(942.9457f,-1773.014f,-88.75f);
 			mapCameraElements.transform.localPosition=Utils.SetY(mapCameraElements.transform.localPosition,2429.917f);
 					controllers.gameView.levelMapXAdjust = 450;
-				} else if (backgroundNumber == 2 && DeviceTypes.GetDeviceType () == DeviceTypesList.ipad) {
+				} else if (backgroundNumber == 2 && DeviceTypes.GetDeviceType () == DeviceTypesList.Ipad) {
 					chipNDalePlaceholder.localPosition = Utils.SetZ (chipNDalePlaceholder.localPosition, -270.9579f);
 					controllers.gameView.parralax.miniMapbackground.transform.localPosition = Utils.SetY (controllers.gameView.parralax.miniMapbackground.transform.localPosition, 260.1998f);
 			mapCamera.transform.position=new Vector3(989.6328f,-1614.688f,-924.0488f);
 					mapCameraElements.transform.localPosition = Utils.SetY (mapCameraElements.transform.localPosition, 2325.947f);
 					controllers.gameView.levelMapXAdjust = 450;
-				} else if (backgroundNumber == 3 && DeviceTypes.GetDeviceType () == DeviceTypesList.ipad) {
+				} else if (backgroundNumber == 3 && DeviceTypes.GetDeviceType () == DeviceTypesList.Ipad) {
 					chipNDalePlaceholder.localPosition = Utils.SetZ (chipNDalePlaceholder.localPosition, -245.9167f);
 					controllers.gameView.parralax.miniMapbackground.transform.localPosition = Utils.SetY (controllers.gameView.parralax.miniMapbackground.transform.localPosition, 99.68715f);
 			mapCamera.transform.position=new Vector3(988.0223f,-1698.935f,-88.75f);
 			mapCameraElements.transform.localPosition=Utils.SetY(mapCameraElements.transform.localPosition,2325.902f);
 					mapCameraElements.transform.localPosition = Utils.SetZ (mapCameraElements.transform.localPosition, -22.49274f);
 					controllers.gameView.levelMapXAdjust = 450;
-				} else if (backgroundNumber == 3 && DeviceTypes.GetDeviceType () == DeviceTypesList.iphone) {
+				} else if (backgroundNumber == 3 && DeviceTypes.GetDeviceType () == DeviceTypesList.Iphone) {
 					chipNDalePlaceholder.localPosition = Utils.SetZ (chipNDalePlaceholder.localPosition, -245.9167f);
 					controllers.gameView.parralax.miniMapbackground.transform.localPosition = Utils.SetY (controllers.gameView.parralax.miniMapbackground.transform.localPosition, 81.4469f);
 			mapCamera.transform.position=new Vector3(938.3301f,-1817.586f,-924.0488f);
 			mapCameraElements.transform.localPosition=Utils.SetY(mapCameraElements.transform.localPosition,2393.632f);
 					controllers.gameView.levelMapXAdjust = 450;
 					mapCameraElements.transform.localPosition = Utils.SetZ (mapCameraElements.transform.localPosition, -22.49274f);
-				} else if (backgroundNumber == 4 && DeviceTypes.GetDeviceType () == DeviceTypesList.iphone) {
+				} else if (backgroundNumber == 4 && DeviceTypes.GetDeviceType () == DeviceTypesList.Iphone) {
 			mapCamera.transform.position=Utils.SetX(mapCamera.transform.position,941.6691f);
 					mapCameraElements.transform.localPosition=Utils.SetY(mapCameraElements.transform.localPosition,2393.632f);
 					mapCamera.transform.position = Utils.SetY (mapCamera.transform.position, -1772.5171f);
 					controllers.gameView.parralax.miniMapbackground.transform.localPosition = Utils.SetY (controllers.gameView.parralax.miniMapbackground.transform.localPosition, 198.2052f);
 					controllers.gameView.levelMapXAdjust = 450;
-				} else if (backgroundNumber == 4 && DeviceTypes.GetDeviceType () == DeviceTypesList.ipad) {
+				} else if (backgroundNumber == 4 && DeviceTypes.GetDeviceType () == DeviceTypesList.Ipad) {
 			mapCamera.transform.position=Utils.SetX(mapCamera.transform.position,941.6691f);
 			mapCamera.transform.position=Utils.SetY(mapCamera.transform.position,-1584.257f);
 					controllers.gameView.parralax.miniMapbackground.transform.localPosition = Utils.SetY (controllers.gameView.parralax.miniMapbackground.transform.localPosition, 231.3302f);
@@ -523,7 +523,7 @@ public class GameController : MonoBehaviour
 		// Every weapon that has been reached or purchased gets the next table slot in enum order.
 		// The last one becomes nextLevelWeapon. More than 20 such weapons would overrun the 20
 		// table slots.
-		for (WeaponTypes weaponType=WeaponTypes.Club; weaponType<=WeaponTypes.CrazyCelery; weaponType++) {
+		for (WeaponTypes weaponType=WeaponTypes.Axe; weaponType<=WeaponTypes.BurningAccordeon; weaponType++) {
 						if (WeaponsInfo.GetWeaponReached (weaponType)|| StoreRegistry.GetWeaponPurchased(weaponType)) {
 								Vector3 pos = weaponsSelectTablePositions [selectedWeaponsSlot].position;
 								pos.z -= 10;
@@ -748,7 +748,7 @@ public class GameController : MonoBehaviour
 		Loader.DestroyAll ();
 		Resources.UnloadUnusedAssets ();
 		GC.Collect ();
-		if(DeviceTypes.GetDeviceType()==DeviceTypesList.ipad)
+		if(DeviceTypes.GetDeviceType()==DeviceTypesList.Ipad)
 		Loader.AddAssetBundleToLoad (AssetBundleNames.MAIN_MENU_IPAD);
 		Loader.LoadMainMenu (true);
 	}
@@ -900,9 +900,9 @@ public class GameController : MonoBehaviour
 		SetGamePaused (false);
 		controllers.gameView.DisplayWeaponsSelection (true, true);
 		controllers.sepiaToneEffect.enabled=false;
-		if (DeviceTypes.GetDeviceType () == DeviceTypesList.ipad)
+		if (DeviceTypes.GetDeviceType () == DeviceTypesList.Ipad)
 			Camera.mainCamera.transform.Translate (new Vector3 (700, 0, 0));
-		else if (DeviceTypes.GetDeviceType () == DeviceTypesList.iphone)
+		else if (DeviceTypes.GetDeviceType () == DeviceTypesList.Iphone)
 						Camera.mainCamera.transform.Translate (new Vector3 (950, 0, 0));
 		Camera.mainCamera.orthographicSize = controllers.pinchZoom.maxCameraSize;
 	}
@@ -1247,7 +1247,7 @@ public class GameController : MonoBehaviour
 			, 0
 			, gravesAmount
 			, zombieEvents.Count
-			, ZombieTypes.PossessedCarrot
+			, ZombieTypes.JohnyRedHood
 			, zombieEvents
 			, waves);
 		controllers.gameModel.SetLevelInfo (levelInfo);

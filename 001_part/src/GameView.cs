@@ -89,7 +89,7 @@ public class GameView : MonoBehaviour {
 		
 		
 		//iphone4
-		if(DeviceTypes.GetDeviceType()==DeviceTypesList.Iphone4){
+		if(DeviceTypes.GetDeviceType()==DeviceTypesList.Iphone){
 			miniMapXSizeMultiplier = 7.4f;
 		}
 	}

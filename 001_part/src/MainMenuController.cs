@@ -10,7 +10,7 @@ public class MainMenuController : MonoBehaviour {
 	public GameObject comix;
 	public ComixPages comixPages;
 	public int currentComixPage=0;
-	public MenuPages menuPage=MenuPages.Main;
+	public MenuPages menuPage=MenuPages.MainMenu;
 	public float clickTimer=0f;
 	public TextMesh labelDescription;
 	public tk2dSprite zombieTitle;
@@ -92,10 +92,10 @@ public class MainMenuController : MonoBehaviour {
 		InitGUIManagerDictionary();
 		// Every page is disabled first so that only Main shows.
 		DeactivateGUIManagers();
-		guiManagers[MenuPages.Main].EnableGUI();
+		guiManagers[MenuPages.MainMenu].EnableGUI();
 		InitSelectLevelScreen(0);//0 stands for the starting location
 		// The swipe-distance threshold that OnSelectLocation reads as a drag is smaller on iPad.
-		if(DeviceTypes.GetDeviceType () == DeviceTypesList.DeviceTypeiPad){//if ipad
+		if(DeviceTypes.GetDeviceType () == DeviceTypesList.Ipad){//if ipad
 			minSmoothValue = 0.13f;
 		}else{
 			minSmoothValue = 0.3f;
@@ -107,7 +107,7 @@ public class MainMenuController : MonoBehaviour {
 			Debug.Log ("RETURNING!!!-<<<" + location);
 			DeactivateGUIManagers();
 			OnSelectLocation(location);//select location page
-			guiManagers[MenuPages.Level].EnableGUI();
+			guiManagers[MenuPages.SelectLevel].EnableGUI();
 			Loader.SetReturningFromGameFalse();
 
 		}
@@ -116,7 +116,7 @@ public class MainMenuController : MonoBehaviour {
 	void InitGUIManagerDictionary(){
 		// Walks the enum from Main to Level, so every value in that range needs a scene object
 		// named "GUI" plus the value name.
-		for(MenuPages menuPage=MenuPages.Main;menuPage<=MenuPages.Level;menuPage++){//starts with Main and ends with Level
+		for(MenuPages menuPage=MenuPages.MainMenu;menuPage<=MenuPages.SelectLevel;menuPage++){//starts with Main and ends with Level
 			guiManagers[menuPage]=GameObject.Find("GUI"+menuPage.ToString()).GetComponent<GUIManager>() as GUIManager;
 			continue;
 		}
@@ -233,7 +233,7 @@ public class MainMenuController : MonoBehaviour {
 	}
 	
 	void DeactivateGUIManagers(){
-		for(MenuPages menuPage=MenuPages.Main;menuPage<=MenuPages.Level;menuPage++){//starts with Main and ends with select level
+		for(MenuPages menuPage=MenuPages.MainMenu;menuPage<=MenuPages.SelectLevel;menuPage++){//starts with Main and ends with select level
 			guiManagers[menuPage].DisableGUI();
 			continue;
 		}
@@ -288,7 +288,7 @@ public class MainMenuController : MonoBehaviour {
 	}
 
 	public void OnLoadZomBook(){
-		if(DeviceTypes.GetDeviceType () == DeviceTypesList.DeviceTypeiPad){
+		if(DeviceTypes.GetDeviceType () == DeviceTypesList.Ipad){
 			Loader.AddAssetBundleToLoad(AssetBundleNames.ZOMBOOK_IPAD);
 		}
 		Loader.SetLoadLevel(LevelNames.zombook);
@@ -324,7 +324,7 @@ public class MainMenuController : MonoBehaviour {
 	public void OnSelectLocation(int location){
 		// A press that moved the swipe more than the threshold is treated as a drag, not a tap;
 		// returning from a game skips this check.
-		if(Mathf.Abs(previousSwipeSmooth-levelSwipe.swipeCtrl.smoothValue)>minSmoothValue && !Loader.GetReturningFromGame()){
+		if(Mathf.Abs(previousSwipeSmooth-levelSwipe.swipeCtrl.smoothValue)>minSmoothValue && !Loader.GetIsReturningFromGame()){
 			return;
 		}
 		if(LevelRegistry.GetLocationLocked(location)){
@@ -332,7 +332,7 @@ public class MainMenuController : MonoBehaviour {
 		}else if(!LevelRegistry.GetLocationLocked(location)){
 			selectedLocation = location;
 			Debug.Log("selectedLocation="+selectedLocation);
-			SetPage(MenuPages.Level);
+			SetPage(MenuPages.SelectLevel);
 			UpdateSlotButtons(location);
 		}
 	}

@@ -26,8 +26,8 @@ public class StartupController : MonoBehaviour {
 			CatapultsRegistry.SetCatapultPurchased (0);
 			CatapultsRegistry.SetCatapultSelected (0);
 			
-			WeaponsInfo.SetWeaponReached (WeaponTypes.sesame_bun);
-			WeaponsInfo.SetWeaponReached (WeaponTypes.bomb);
+			WeaponsInfo.SetWeaponReached (WeaponTypes.Axe);
+			WeaponsInfo.SetWeaponReached (WeaponTypes.Bomb);
 			
 			LevelRegistry.LockLevels ();
 			LevelRegistry.UnlockLocation (0);

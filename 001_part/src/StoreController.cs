@@ -60,7 +60,7 @@ public class StoreController : MonoBehaviour {
 		int weaponsStart = 0;
 		int weaponsArray = 0;
 		
-		WeaponTypes weaponsTemp = WeaponTypes.ArrowShootOne;
+		WeaponTypes weaponsTemp = WeaponTypes.Axe;
 		for (int i = weaponsStart; i < weaponsColumns; i ++) {
 			for (int j = 0; j < weaponsRows; j ++) {
 				Vector3 workingPosition = new Vector3 (weaponsCardsPosition.position.x + i * weaponsSpacingHorizontal, weaponsCardsPosition.position.y - (j * weaponsSpacingVertical), weaponsCardsPosition.position.z);
@@ -69,7 +69,7 @@ public class StoreController : MonoBehaviour {
 				WeaponsCard tempCard = goTempCard.GetComponent<WeaponsCard>();
 				tempCard.Init (weaponsTemp, gameObject);
 				weaponsCards[weaponsArray] = tempCard;
-				if (weaponsTemp == WeaponTypes.BubbleLife) {
+				if (weaponsTemp == WeaponTypes.BurningAccordeon) {
 					return;
 				}
 				weaponsArray ++;
@@ -271,7 +271,7 @@ public class StoreController : MonoBehaviour {
 			Destroy (GameObject.Find("MenuMusic"));
 			Loader.SetLoadLevel (LevelNames.game);
 		} else {
-			if (DeviceTypes.GetDeviceType () == DeviceTypesList.iPad) {
+			if (DeviceTypes.GetDeviceType () == DeviceTypesList.Ipad) {
 				Loader.AddAssetBundleToLoad (AssetBundleNames.MAIN_MENU_IPAD);
 			}
 			Loader.SetLoadLevel (LevelNames.mainMenu);
@@ -284,7 +284,7 @@ public class StoreController : MonoBehaviour {
 	}
 		
 	public void OnMenu () {
-		if (DeviceTypes.GetDeviceType () == DeviceTypesList.iPad) {
+		if (DeviceTypes.GetDeviceType () == DeviceTypesList.Ipad) {
 			Loader.AddAssetBundleToLoad (AssetBundleNames.MAIN_MENU_IPAD);
 		}
 		Loader.SetLoadLevel (LevelNames.mainMenu);

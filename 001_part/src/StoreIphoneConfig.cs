@@ -19,7 +19,7 @@ public class StoreIphoneConfig : MonoBehaviour
 	// Use this for initialization
 	void Start () {
 	
-		if (DeviceTypes.GetDeviceType () == DeviceTypesList.iPhone) {
+		if (DeviceTypes.GetDeviceType () == DeviceTypesList.Iphone) {
 			locationsButton.transform.localPosition = new Vector3 (31.49724f, 67.09258f, 69.00177f);
 			
 			

@@ -65,8 +65,8 @@ public class StoreRegistry
 
 		//Level 1
 		_storeWeapons[WeaponTypes.Axe]=new StoreWeapon("Axe",1,0);
-		_storeWeapons[WeaponTypes.Sticky]=new StoreWeapon("Suriken",1,30);
-		_storeWeapons[WeaponTypes.Bone]=new StoreWeapon("Mine",1,0);
+		_storeWeapons[WeaponTypes.Suriken]=new StoreWeapon("Suriken",1,30);
+		_storeWeapons[WeaponTypes.Mine]=new StoreWeapon("Mine",1,0);
 		_storeWeapons[WeaponTypes.Bomb]=new StoreWeapon("Bomb",1,50);
 		_storeWeapons[WeaponTypes.Rock]=new StoreWeapon("Rock",1,150);
 
@@ -75,7 +75,7 @@ public class StoreRegistry
 		_storeWeapons[WeaponTypes.BurningAxe]=new StoreWeapon("Burning Axe",2,700);
 
 		//Level 3
-		_storeWeapons[WeaponTypes.Grenade]=new StoreWeapon("Granade",3,1300);
+		_storeWeapons[WeaponTypes.Granade]=new StoreWeapon("Granade",3,1300);
 		_storeWeapons[WeaponTypes.DoubleAxe]=new StoreWeapon("Double Axe",3,1700);
 		_storeWeapons[WeaponTypes.Molotov]=new StoreWeapon("Molotov",3,2000);
 		_storeWeapons[WeaponTypes.Torch]=new StoreWeapon("Torch",3,2500);
@@ -86,14 +86,14 @@ public class StoreRegistry
 		//Level 5
 		_storeWeapons[WeaponTypes.Anvil]=new StoreWeapon("Anvil",5,4200);
 		_storeWeapons[WeaponTypes.BurningDoubleAxe]=new StoreWeapon("Burning Double"+newLine+"Axe",5,4250);
-		_storeWeapons[WeaponTypes.Saw]=new StoreWeapon("SawBlade",5,4300);
+		_storeWeapons[WeaponTypes.SawBlade]=new StoreWeapon("SawBlade",5,4300);
 		_storeWeapons[WeaponTypes.Accordeon]=new StoreWeapon("Accordeon",5,4310);
 		_storeWeapons[WeaponTypes.DynamitePack]=new StoreWeapon("Dynamite Pack",5,4500);
-		_storeWeapons[WeaponTypes.BurningBone]=new StoreWeapon("Burning"+newLine+"Rock",6,4900);	
+		_storeWeapons[WeaponTypes.BurningRock]=new StoreWeapon("Burning"+newLine+"Rock",6,4900);	
 		_storeWeapons[WeaponTypes.GoldenBomb]=new StoreWeapon("Golden Bomb",5,5900);
 		// A later assignment to the same key replaces the earlier one, so this entry is the one
 		// kept for BurningBone.
-		_storeWeapons[WeaponTypes.BurningBone]=new StoreWeapon("Burning Rock",5,6000);	
+		_storeWeapons[WeaponTypes.BurningRock]=new StoreWeapon("Burning Rock",5,6000);	
 		_storeWeapons[WeaponTypes.BurningAccordeon]=new StoreWeapon("Burning "+newLine+" Accordeon",5,6700);
 
 		_coinPurchases=new CoinPurchase[coinPurchasesAmount];

@@ -135,7 +135,7 @@ public class ZombieAI : MonoBehaviour {
 		// Head hit marks use headHits for slots 1 and 2 only; further hits still cost life but
 		// show no new mark.
 		headHits ++;
-		if(weaponType == WeaponTypes.Rock || weaponType == WeaponTypes.Club)
+		if(weaponType == WeaponTypes.Rock || weaponType == WeaponTypes.Axe)
 		{
 			audio.loop = false;
 			audio.PlayOneShot(SoundsRegistry.GetRandomZombieHurtSound());
@@ -166,7 +166,7 @@ public class ZombieAI : MonoBehaviour {
 				break;
 			}
 		}
-		else if(weaponType == WeaponTypes.Shuriken || weaponType == WeaponTypes.PiercingShuriken)
+		else if(weaponType == WeaponTypes.Suriken || weaponType == WeaponTypes.SawBlade)
 		{
 			audio.loop = false;
 			audio.PlayOneShot(SoundsRegistry.GetSound("weapon_collision_shuriken"));
@@ -175,7 +175,7 @@ public class ZombieAI : MonoBehaviour {
 			// Negative head life is clamped to 0 by UpdateHealthBar straight away.
 			headLife = -WeaponsInfo.GetDamage(weaponType);
 		}
-		else if(weaponType == WeaponTypes.Flame || weaponType == WeaponTypes.Rubber)
+		else if(weaponType == WeaponTypes.Torch || weaponType == WeaponTypes.TNT)
 		{
 			headLife = -WeaponsInfo.GetDamage(weaponType);
 		}
@@ -208,7 +208,7 @@ public class ZombieAI : MonoBehaviour {
 		bodyLife -= damageAmount;
 		bodyHits ++;
 		Debug.Log("Body damage = " + damageAmount);
-		if(weaponType == WeaponTypes.Rock || weaponType == WeaponTypes.Club)
+		if(weaponType == WeaponTypes.Rock || weaponType == WeaponTypes.Axe)
 		{
 			if(transform.localScale.x < 0)
 			{
@@ -228,7 +228,7 @@ public class ZombieAI : MonoBehaviour {
 				}
 			}
 		}
-		if(weaponType == WeaponTypes.Rock || weaponType == WeaponTypes.Club)
+		if(weaponType == WeaponTypes.Rock || weaponType == WeaponTypes.Axe)
 		{
 			if(transform.localScale.x > 0)
 			{

@@ -78,16 +78,6 @@ public class tk2dAnimatedSprite : tk2dSprite
 
 	tk2dSpriteAnimationClip currentClip;
 
-	public tk2dSpriteAnimationClip CurrentClip
-	{
-		get { return currentClip; }
-	}
-
-	public bool Playing
-	{
-		get { return currentClip != null && !paused; }
-	}
-
 	public void Play(string name)
 	{
 		if (anim != null)

@@ -35,6 +35,9 @@ namespace UnityEngine
 		/// <summary>Assets for Resources.Load that no file holds (prefabs, textures), by path.</summary>
 		public static readonly Dictionary<string, Object> Assets = new Dictionary<string, Object>();
 
+		/// <summary>Every error logged since the last Reset, an exception in a script's frame call among them.</summary>
+		public static readonly List<string> Errors = new List<string>();
+
 		/// <summary>Folder that Resources.Load reads text assets from.</summary>
 		public static string ResourcesFolder = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
 
@@ -45,12 +48,20 @@ namespace UnityEngine
 			pendingDestroys.Clear();
 			awoken.Clear();
 			Assets.Clear();
+			Errors.Clear();
 			pendingLevel = null;
 			QuitRequested = false;
 			Time.time = Time.timeSinceLevelLoad = Time.deltaTime = 0f;
 		}
 
 		internal static void Register(GameObject g) { objects.Add(g); }
+
+		/// <summary>Takes the object and its children out of the scene, to stand as a prefab that Instantiate copies.</summary>
+		public static void MakePrefab(GameObject g) {
+			objects.Remove(g);
+			foreach (Transform child in g.transform)
+				MakePrefab(child.gameObject);
+		}
 
 		internal static List<GameObject> Objects() { return objects.FindAll(g => !g.destroyed); }
 
@@ -65,16 +76,15 @@ namespace UnityEngine
 			foreach (MonoBehaviour m in LiveBehaviours())
 				if (!m.started) {
 					m.started = true;
-					if (Invoke(m, "Start", null, false) is IEnumerator routine)
-						m.StartCoroutine(routine);
+					FrameCall(m, "Start");
 				}
 			foreach (MonoBehaviour m in LiveBehaviours())
-				Invoke(m, "FixedUpdate", null, false);
+				FrameCall(m, "FixedUpdate");
 			foreach (MonoBehaviour m in LiveBehaviours())
-				Invoke(m, "Update", null, false);
+				FrameCall(m, "Update");
 			StepCoroutines();
 			foreach (MonoBehaviour m in LiveBehaviours())
-				Invoke(m, "OnGUI", null, false);
+				FrameCall(m, "OnGUI");
 			FinishDestroys();
 			Array.Copy(Input.mouseButtons, Input.mouseButtonsBefore, Input.mouseButtons.Length);
 			if (pendingLevel != null) {
@@ -88,6 +98,16 @@ namespace UnityEngine
 				Application.loadedLevelName = level;
 				if (SceneLoader != null)
 					SceneLoader(level);
+			}
+		}
+
+		/// <summary>As in the engine, an exception in a script is logged and the frame goes on.</summary>
+		static void FrameCall(MonoBehaviour m, string methodName) {
+			try {
+				if (Invoke(m, methodName, null, false) is IEnumerator routine)
+					m.StartCoroutine(routine);
+			} catch (Exception e) {
+				Debug.LogError(e);
 			}
 		}
 
@@ -180,8 +200,14 @@ namespace UnityEngine
 					routine.handle.isDone = true;
 					continue;
 				}
-				if (!Waiting(routine) && !Advance(routine))
+				try {
+					if (!Waiting(routine) && !Advance(routine))
+						routines.Remove(routine);
+				} catch (Exception e) {
+					Debug.LogError(e);
 					routines.Remove(routine);
+					routine.handle.isDone = true;
+				}
 			}
 		}
 

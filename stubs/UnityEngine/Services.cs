@@ -72,7 +72,10 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogError(object message) { Console.Error.WriteLine(message); }
+		public static void LogError(object message) {
+			EngineHost.Errors.Add(message.ToString());
+			Console.Error.WriteLine(message);
+		}
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 

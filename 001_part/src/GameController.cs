@@ -247,7 +247,7 @@ public class GameController : MonoBehaviour
 	}
 	void InitReloadTimes ()
 	{
-		// Relies on the weapon enum being contiguous from Club to CrazyCelery.
+		// Relies on the weapon enum being contiguous from Axe to BurningAccordeon.
 		for (WeaponTypes weapon=WeaponTypes.Axe; weapon<=WeaponTypes.BurningAccordeon; weapon++) {
 			SetCurrentReloadTimeZero (weapon);
 		}
@@ -301,7 +301,7 @@ public class GameController : MonoBehaviour
 		weaponRange [WeaponTypes.Molotov] = 35;
 		weaponRange [WeaponTypes.BurningDoubleAxe] = 45;
 		weaponRange [WeaponTypes.BurningRock] = 35;
-		// This overwrites the AccordionBomb range of 150 set above, so 55 is what takes effect.
+		// This overwrites the Accordeon range of 150 set above, so 55 is what takes effect.
 		weaponRange [WeaponTypes.Accordeon] = 55;
 		weaponRange [WeaponTypes.Granade] = 15;
 		weaponRange [WeaponTypes.GoldenBomb] = 55;

@@ -114,9 +114,9 @@ public class MainMenuController : MonoBehaviour {
 	}
 
 	void InitGUIManagerDictionary(){
-		// Walks the enum from Main to Level, so every value in that range needs a scene object
+		// Walks the enum from MainMenu to SelectLevel, so every value in that range needs a scene object
 		// named "GUI" plus the value name.
-		for(MenuPages menuPage=MenuPages.MainMenu;menuPage<=MenuPages.SelectLevel;menuPage++){//starts with Main and ends with Level
+		for(MenuPages menuPage=MenuPages.MainMenu;menuPage<=MenuPages.SelectLevel;menuPage++){//starts with MainMenu and ends with SelectLevel
 			guiManagers[menuPage]=GameObject.Find("GUI"+menuPage.ToString()).GetComponent<GUIManager>() as GUIManager;
 			continue;
 		}

@@ -92,7 +92,7 @@ public class StoreRegistry
 		_storeWeapons[WeaponTypes.BurningRock]=new StoreWeapon("Burning"+newLine+"Rock",6,4900);	
 		_storeWeapons[WeaponTypes.GoldenBomb]=new StoreWeapon("Golden Bomb",5,5900);
 		// A later assignment to the same key replaces the earlier one, so this entry is the one
-		// kept for BurningBone.
+		// kept for BurningRock.
 		_storeWeapons[WeaponTypes.BurningRock]=new StoreWeapon("Burning Rock",5,6000);	
 		_storeWeapons[WeaponTypes.BurningAccordeon]=new StoreWeapon("Burning "+newLine+" Accordeon",5,6700);
 

@@ -10,7 +10,9 @@ namespace UnityEngine
 	public class Object
 	{
 		internal bool destroyed;
-		public string name;
+		string objectName;
+
+		public virtual string name { get { return objectName; } set { objectName = value; } }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
@@ -66,6 +68,8 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		internal GameObject owner;
+
+		public override string name { get { return owner.name; } set { owner.name = value; } }
 
 		public GameObject gameObject { get { return owner; } }
 		public Transform transform { get { return owner.transform; } }
@@ -173,7 +177,6 @@ namespace UnityEngine
 
 		internal void Attach(Component c) {
 			c.owner = this;
-			c.name = name;
 			components.Add(c);
 			if (c is Transform t)
 				transform = t;

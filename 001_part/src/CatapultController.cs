@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Drives Update: Idle shows the aiming arc, Drag waits for release, Firing launches and returns
-/// the bunny, Destroyed counts down to game over.
+/// Drives Update: Idle and Drag show the aiming arc, Firing launches and returns the bunny,
+/// Destroyed counts down to game over.
 /// </summary>
 public enum CatapultStates
 {
@@ -152,7 +152,7 @@ public class CatapultController : MonoBehaviour
 		// The 140 offset moves where the arc starts growing; both distances are horizontal only.
 		float bunnyMinPos = Mathf.Abs(controllers.dragBunnyCS.bunnyMinPos.transform.position.x 
 			- bunnyContainer.transform.position.x) - 140;
-		if(catapultState == CatapultStates.Idle)
+		if(catapultState == CatapultStates.Idle || catapultState == CatapultStates.Drag)
 		{
 			if(!audioSource.isPlaying)
 			{

@@ -18,6 +18,7 @@ public class HeadShake : MonoBehaviour {
 	}
 	
 	void Start () {	
+		originalPosition=transform.position;
 		SetNewTargetPos();
 	}
 	

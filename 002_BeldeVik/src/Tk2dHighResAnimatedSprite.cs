@@ -6,9 +6,8 @@ public class Tk2dHighResAnimatedSprite : MonoBehaviour
 
     private void Start()
     {
-        // Swaps the animation library once, only when the saved device flag is "new" and a name is
-        // set.
-        if (PlayerPrefs.GetString("deviceOldNew") == "new" && this.highResAnimationName != string.Empty)
+        // Swaps the animation library once, only on a new device and when a name is set.
+        if (DeviceTypes.GetDeviceNew() && this.highResAnimationName != string.Empty)
         {
             string text = "Animations/" + this.highResAnimationName;
             tk2dSpriteAnimation anim = (tk2dSpriteAnimation)Resources.Load(text, typeof(tk2dSpriteAnimation));

@@ -6,7 +6,7 @@ public class Tk2dHighResSprite : MonoBehaviour
 
     private void Start()
     {
-        if (PlayerPrefs.GetString("deviceOldNew") == "new" && this.highResAtlasCollectionName != string.Empty)
+        if (DeviceTypes.GetDeviceNew() && this.highResAtlasCollectionName != string.Empty)
         {
             string text = "Atlasses/" + this.highResAtlasCollectionName + "/" + this.highResAtlasCollectionName + "_Data/data";
             tk2dSpriteCollectionData collectionData = (tk2dSpriteCollectionData)Resources.Load(text, typeof(tk2dSpriteCollectionData));

@@ -232,5 +232,15 @@ namespace UnityEngine
 			foreach (AnimationState state in states.Values)
 				state.time = 0f;
 		}
+
+		/// <summary>A frame of the playing state at its speed; a clip played Once (or Default) stops at its length.</summary>
+		internal void Advance(float deltaTime) {
+			if (playing == null)
+				return;
+			AnimationState state = this[playing];
+			state.time += deltaTime * state.speed;
+			if (state.clip != null && (state.wrapMode == WrapMode.Default || state.wrapMode == WrapMode.Once) && state.time >= state.clip.length)
+				Stop();
+		}
 	}
 }

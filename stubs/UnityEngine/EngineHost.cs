@@ -32,6 +32,9 @@ namespace UnityEngine
 		/// <summary>Set by Application.Quit; the host's loop ends on it.</summary>
 		public static bool QuitRequested;
 
+		/// <summary>The last address Application.OpenURL handed to the device's browser.</summary>
+		public static string OpenedURL;
+
 		/// <summary>Assets for Resources.Load that no file holds (prefabs, textures), by path.</summary>
 		public static readonly Dictionary<string, Object> Assets = new Dictionary<string, Object>();
 
@@ -51,6 +54,7 @@ namespace UnityEngine
 			Errors.Clear();
 			pendingLevel = null;
 			QuitRequested = false;
+			OpenedURL = null;
 			Time.time = Time.timeSinceLevelLoad = Time.deltaTime = 0f;
 		}
 
@@ -73,16 +77,20 @@ namespace UnityEngine
 			Time.smoothDeltaTime = deltaTime;
 			Time.time += deltaTime;
 			Time.timeSinceLevelLoad += deltaTime;
+			StartNew();
 			foreach (MonoBehaviour m in LiveBehaviours())
-				if (!m.started) {
-					m.started = true;
-					FrameCall(m, "Start");
-				}
-			foreach (MonoBehaviour m in LiveBehaviours())
-				FrameCall(m, "FixedUpdate");
+				if (m.started)
+					FrameCall(m, "FixedUpdate");
+			// As the engine's delayed start: a script made in this frame's Start or FixedUpdate starts before its first Update.
+			StartNew();
 			foreach (MonoBehaviour m in LiveBehaviours())
 				FrameCall(m, "Update");
 			StepCoroutines();
+			foreach (GameObject g in Objects())
+				if (g.active)
+					foreach (Component c in g.components.ToArray())
+						if (c is Animation a && a.enabled && !a.destroyed)
+							a.Advance(deltaTime);
 			foreach (MonoBehaviour m in LiveBehaviours())
 				FrameCall(m, "OnGUI");
 			FinishDestroys();
@@ -99,6 +107,14 @@ namespace UnityEngine
 				if (SceneLoader != null)
 					SceneLoader(level);
 			}
+		}
+
+		static void StartNew() {
+			foreach (MonoBehaviour m in LiveBehaviours())
+				if (!m.started) {
+					m.started = true;
+					FrameCall(m, "Start");
+				}
 		}
 
 		/// <summary>As in the engine, an exception in a script is logged and the frame goes on.</summary>

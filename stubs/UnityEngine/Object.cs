@@ -54,14 +54,20 @@ namespace UnityEngine
 				g.transform.root.gameObject.keptOnLoad = true;
 		}
 
+		/// <summary>As in the engine, the array is of the type asked for, so "as GameObject[]" works.</summary>
 		public static Object[] FindObjectsOfType(Type type) {
 			List<Object> found = new List<Object>();
 			foreach (GameObject g in EngineHost.Objects())
-				if (g.active)
+				if (g.active) {
+					if (type.IsInstanceOfType(g))
+						found.Add(g);
 					foreach (Component c in g.components)
 						if (type.IsInstanceOfType(c))
 							found.Add(c);
-			return found.ToArray();
+				}
+			Object[] result = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(result);
+			return result;
 		}
 	}
 

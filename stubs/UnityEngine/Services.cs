@@ -22,7 +22,9 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static NetworkReachability internetReachability = NetworkReachability.NotReachable;
-		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "game-data");
+		static string dataPath = Path.Combine(Path.GetTempPath(), "game-data");
+		/// <summary>As on a device, the folder exists once asked for.</summary>
+		public static string persistentDataPath { get { Directory.CreateDirectory(dataPath); return dataPath; } set { dataPath = value; } }
 		public static int targetFrameRate = -1;
 		public static string loadedLevelName = "";
 
@@ -30,7 +32,10 @@ namespace UnityEngine
 
 		public static void LoadLevel(string name) { EngineHost.LoadLevel(name); }
 
-		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+		public static void OpenURL(string url) {
+			Debug.Log("OpenURL " + url);
+			EngineHost.OpenedURL = url;
+		}
 
 		public static void Quit() { EngineHost.QuitRequested = true; }
 	}

@@ -103,7 +103,6 @@ namespace UnityEngine
 						Remove(g);
 				routines.RemoveAll(r => r.owner.destroyed);
 				Time.timeSinceLevelLoad = 0f;
-				Application.loadedLevelName = level;
 				if (SceneLoader != null)
 					SceneLoader(level);
 			}
@@ -174,13 +173,6 @@ namespace UnityEngine
 			if (Advance(routine))
 				routines.Add(routine);
 			return routine.handle;
-		}
-
-		internal static void StopCoroutines(MonoBehaviour owner) {
-			foreach (Routine r in routines)
-				if (r.owner == owner)
-					r.handle.isDone = true;
-			routines.RemoveAll(r => r.owner == owner);
 		}
 
 		/// <summary>Runs the coroutine to its next yield; false once it has ended.</summary>

@@ -26,7 +26,6 @@ namespace UnityEngine
 		/// <summary>As on a device, the folder exists once asked for.</summary>
 		public static string persistentDataPath { get { Directory.CreateDirectory(dataPath); return dataPath; } set { dataPath = value; } }
 		public static int targetFrameRate = -1;
-		public static string loadedLevelName = "";
 
 		public static bool isEditor { get { return platform == RuntimePlatform.OSXEditor; } }
 
@@ -49,13 +48,9 @@ namespace UnityEngine
 
 	public enum KeyCode { None, UpArrow, DownArrow }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
 	public struct Touch
 	{
 		public Vector2 position, deltaPosition;
-		public TouchPhase phase;
-		public int fingerId;
 	}
 
 	public static class Input
@@ -164,15 +159,10 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		public int width, height;
 	}
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height) {
-			this.width = width;
-			this.height = height;
-		}
 	}
 
 	/// <summary>A bundle's assets come from the host's asset table, by name.</summary>
@@ -203,14 +193,13 @@ namespace UnityEngine
 	}
 
 	/// <summary>file:// reads the file; http and https make a real request in the background.</summary>
-	public class WWW : IDisposable
+	public class WWW
 	{
 		readonly Task<byte[]> download;
 		byte[] result;
 		string failure;
 
 		public WWW(string url) {
-			this.url = url;
 			download = url.StartsWith("file://") ? Task.Run(() => File.ReadAllBytes(new Uri(url).LocalPath)) : Fetch(url);
 		}
 
@@ -220,8 +209,6 @@ namespace UnityEngine
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
-
-		public string url { get; private set; }
 
 		public bool isDone {
 			get {
@@ -248,8 +235,6 @@ namespace UnityEngine
 		public string error { get { Finish(); return failure; } }
 		public byte[] bytes { get { Finish(); return result ?? new byte[0]; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-		public AssetBundle assetBundle { get { return failure == null && bytes.Length > 0 ? new AssetBundle { name = url } : null; } }
-
-		public void Dispose() { }
+		public AssetBundle assetBundle { get { return failure == null && bytes.Length > 0 ? new AssetBundle() : null; } }
 	}
 }

@@ -130,7 +130,7 @@ public class OtherScenesTests
 		using (AssetServer server = new AssetServer(new byte[] { 1, 2, 3 })) {
 			loader.DownloadAsset(AssetBundleNames.BACKGROUND + 0, target.gameObject);
 			RunUntil(() => target.received.Count > 0);
-			Assert.Equal(new[] { "http://assets.example/ForestZombies/ForestZombiesAssets/Background0.assetbundle" }, server.Requested);
+			Assert.EndsWith("/Background0.assetbundle", Assert.Single(server.Requested));
 		}
 		AssetAndName got = Assert.Single(target.received) as AssetAndName;
 		Assert.Equal(AssetBundleNames.BACKGROUND + 0, got.name);

@@ -845,6 +845,42 @@ public class CombatTests
 	}
 
 	[Fact]
+	public void BombAndMineExplosionsTakeBodyLifeFromTheZombiesWithinTheirRange()
+	{
+		Controllers c = Arena.Game();
+		c.gameView.levelPosition.position = new Vector3(0, -200, 0);
+		c.gameView.catapultPosition.position = new Vector3(-5000, -200, 0);
+		Arena.Path(c, new Vector3(-800, 100, 0), new Vector3(-500, -200, 0));
+		Bomb bomb = Arena.Throw<Bomb>(c, Arena.Weapons<Bomb>(c, WeaponTypes.Bomb, 1));
+		Arena.Path(c, new Vector3(0, 100, 0), new Vector3(200, -200, 0));
+		Mine mine = Arena.Throw<Mine>(c, Arena.Weapons<Mine>(c, WeaponTypes.Mine, 1));
+		Host.Run(4.3f);
+		// A zombie walking up starts the mine's countdown; as it ends the zombie stands 50 beside it.
+		ZombieAI atMine = Arena.Zombie(c, 300, 0, body: 3);
+		ZombieAI atBomb = Arena.Zombie(c, 3000, 1, body: 3);
+		Host.Run(4.8f);
+		Beside(atMine, mine.transform);
+		Host.Run(0.4f);
+		Assert.Equal(Mine.MineStates.Exploding, mine.mineBehaviour);
+		Assert.Equal(2, atMine.bodyLife);
+
+		// The bomb goes off eleven seconds after landing, with the other zombie 50 beside it.
+		Host.Run(5f);
+		Assert.False(bomb.explosion.emit);
+		Beside(atBomb, bomb.transform);
+		Host.Run(0.8f);
+		Assert.True(bomb.explosion.emit);
+		Assert.Equal(2, atBomb.bodyLife);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	static void Beside(ZombieAI zombie, Transform weapon)
+	{
+		Vector3 offset = weapon.position - zombie.bodyCenter.position;
+		zombie.transform.position += new Vector3(offset.x + 50, offset.y, 0);
+	}
+
+	[Fact]
 	public void TheCameraFollowsTheProjectileSlidesBackToTheCatapultAndScrollsWithinTheLevel()
 	{
 		Controllers c = Arena.Game();

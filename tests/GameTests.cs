@@ -648,6 +648,31 @@ public class GameTests
 	}
 
 	[Fact]
+	public void GeneratedLevelsDrawTheLastZombieTypeTheLocationLists()
+	{
+		GameScene s = GameScene.Load(1, 18, WeaponTypes.Axe);
+		LevelInfo level = s.model.currentLevel;
+		List<ZombieTypes> zombies = new List<ZombieTypes>();
+		for (int i = 0; i < level.GetZombieEventsAmount(); i++, level.SetNextEvent())
+			zombies.Add(level.GetCurrentEventsZombie());
+		Assert.Contains(ZombieTypes.Mmrg, zombies);
+	}
+
+	[Fact]
+	public void TheLastLevelBeforeBurningAccordeonsBringsThemAndUnlockingAllReachesThem()
+	{
+		GameScene s = GameScene.Load(3, 17, WeaponTypes.Axe);
+		s.game.SetLevelComplete();
+		Assert.True(s.Shown(s.game.guiInfo));
+		Assert.Equal(WeaponsInfo.GetTutorialText(WeaponTypes.BurningAccordeon), s.game.InfoDescription.text);
+		Assert.True(WeaponsInfo.GetWeaponReached(WeaponTypes.BurningAccordeon));
+
+		Host.Fresh();
+		WeaponsInfo.UnlockAllWeapons();
+		Assert.True(WeaponsInfo.GetWeaponReached(WeaponTypes.BurningAccordeon));
+	}
+
+	[Fact]
 	public void LevelEndShowsTheStoryOrTheCompletionScreenAndGameOverFollowsTheCatapult()
 	{
 		// No weapon on level 2, but level 1 has a story; a better record is kept.

@@ -427,7 +427,7 @@ public abstract class BaseWeapon : MonoBehaviour {
 					
 					
 						//weapon specific damage
-						if(weaponType ==WeaponTypes.Axe || weaponType == WeaponTypes.SawBlade || weaponType == WeaponTypes.Suriken || weaponType ==WeaponTypes.Anvil || weaponType ==WeaponTypes.Rock || weaponType ==WeaponTypes.TNT) {
+						if(weaponType ==WeaponTypes.Axe || weaponType == WeaponTypes.SawBlade || weaponType == WeaponTypes.Suriken || weaponType ==WeaponTypes.Anvil || weaponType ==WeaponTypes.Rock || weaponType ==WeaponTypes.TNT || weaponType ==WeaponTypes.Bomb || weaponType ==WeaponTypes.Mine) {
 							AttemptSetAflame(i);
 							controllers.gameController.zombieAIs[i].DamageBody(weaponType,damage);
 							Debug.Log("damaging body with "+weaponType);

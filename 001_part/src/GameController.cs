@@ -1139,10 +1139,9 @@ public class GameController : MonoBehaviour
 		// time reaches gameLength. A SpawnTime of 0 or less would keep this loop from ever ending.
 		while(rndZombieTime<gameLength){
 			
-			// Random.Range(int,int) excludes its upper bound, so Count-1 means the last available
-			// zombie type is never picked here. With a single available type, Range(0,0) returns
-			// 0.
-			ZombieTypes rndZombieType=availableZombieTypes[UnityEngine.Random.Range(0,availableZombieTypes.Count-1)];
+			// Random.Range(int,int) excludes its upper bound, so Count lets every available
+			// zombie type be picked.
+			ZombieTypes rndZombieType=availableZombieTypes[UnityEngine.Random.Range(0,availableZombieTypes.Count)];
 			rndZombieTime+=eventSpawnTimes[rndZombieType];
 			zombieEvents.Add (new ZombieEvent (rndZombieType
 				,rndZombieTime));
@@ -1182,7 +1181,7 @@ public class GameController : MonoBehaviour
 				// The same exclusive upper bound applies here, as does Range(1,2), which always
 				// returns 1. Wave zombie j therefore spawns at waveTime-5, waveTime-4 and so on,
 				// one per second.
-				ZombieTypes rndZombieType = availableZombieTypes [UnityEngine.Random.Range (0, availableZombieTypes.Count - 1)];
+				ZombieTypes rndZombieType = availableZombieTypes [UnityEngine.Random.Range (0, availableZombieTypes.Count)];
 				zombieEvents.Add (new ZombieEvent (rndZombieType
 						, waveTime - 6 + j * UnityEngine.Random.Range (1, 2)));
 			Debug.Log("wave zombie time = "+waveTime);

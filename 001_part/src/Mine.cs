@@ -172,12 +172,11 @@ public class Mine : BaseWeapon {
 		controllers.cameraShake.StartShake(1);
 		explosion.emit=true;
 		weaponImage.active=false;
-		// Area damage only happens if a direct hit lands first, and that direct hit also deals its
-		// own damage.
+		// A direct hit deals its own damage; every zombie within explosion range takes area damage.
 		if (CheckZombieCollisions() || CheckZombieBossCollisions()){
 			Debug.Log("mine exploded!");
-			CheckZombieCollisionsExplosion();
 		}
+		CheckZombieCollisionsExplosion();
 	}
 	
 	

@@ -11,10 +11,10 @@ public class WeaponsInfo {
 	private const string weaponReachedString = "WeaponReached";
 	/// <summary>
 	/// Exclusive upper bound for the loops that step through WeaponTypes with ++ starting from Axe.
-	/// Every value from Axe up to 19 needs a location entry, or GetWeaponOnLocation throws
-	/// KeyNotFoundException.
+	/// Every value from Axe up to BurningAccordeon (20) needs a location entry, or
+	/// GetWeaponOnLocation throws KeyNotFoundException.
 	/// </summary>
-	private const int weaponTypesEnd = 20;
+	private const int weaponTypesEnd = 21;
 	private static Dictionary<WeaponTypes, int> _weaponDamage;
 	private static Dictionary<WeaponTypes, bool> _isBurningInCatapult;
 	private static Dictionary<WeaponTypes, String> _weaponsTutorialText;

@@ -27,7 +27,7 @@ static class Arena
 
 		Camera camera = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
 		camera.orthographicSize = Screen.height / 2f;
-		camera.transform.position = new Vector3(0, 0, -1000);
+		camera.transform.position = new Vector3(0, 0, -50);
 
 		Controllers c = Host.Add<Controllers>();
 		c.gameModel = Host.Add<GameModel>();
@@ -295,6 +295,7 @@ static class Arena
 
 		GameObject bunny = new GameObject("Bunny");
 		bunny.AddComponent<Rigidbody>();
+		bunny.AddComponent<BoxCollider>().size = new Vector3(60, 60, 10);
 		DragBunnyCS drag = c.dragBunnyCS = bunny.AddComponent<DragBunnyCS>();
 		drag.controllers = c;
 		drag.catapultController = catapult.gameObject;
@@ -367,12 +368,12 @@ public class CombatTests
 {
 	const float Frame = 1f / 30f;
 
-	/// <summary>Presses on the bunny (the ray the engine casts would hit it) and drags it to the screen x.</summary>
+	/// <summary>Presses on the bunny and drags it to the screen x.</summary>
 	static void Drag(Controllers c, float screenX)
 	{
-		Input.mousePosition = Camera.main.WorldToScreenPoint(c.dragBunnyCS.transform.position);
+		Vector3 bunny = Camera.main.WorldToScreenPoint(c.dragBunnyCS.transform.position);
+		Input.mousePosition = new Vector3(bunny.x, bunny.y, 0);
 		Input.mouseButtons[0] = true;
-		c.dragBunnyCS.canMove = true;
 		EngineHost.Step(Frame);
 		Input.mousePosition = new Vector3(screenX, Input.mousePosition.y, 0);
 		Host.Run(0.3f);
@@ -815,8 +816,8 @@ public class CombatTests
 		Assert.Equal(Mine.MineStates.Exploding, mine.mineBehaviour);
 		Assert.True(mine.explosion.emit);
 		Assert.False(mine.weaponImage.active);
-		Assert.NotEqual(new Vector3(0, 0, -1000), camera.position);
-		Assert.InRange(Vector3.Distance(new Vector3(0, 0, -1000), camera.position), 0f, 15f);
+		Assert.NotEqual(new Vector3(0, 0, -50), camera.position);
+		Assert.InRange(Vector3.Distance(new Vector3(0, 0, -50), camera.position), 0f, 15f);
 		Host.Run(2.1f);
 		Assert.Equal(0, InUse(mines));
 

@@ -318,7 +318,7 @@ class GameScene
 		coin.gameObject.AddComponent<AudioSource>();
 		coin.sprite = Sprite("CoinSprite", coin.transform);
 		coin.glow = Go("Glow", coin.transform).transform;
-		coin.gameObject.AddComponent<BoxCollider>();
+		coin.gameObject.AddComponent<BoxCollider>().size = new Vector3(40, 40, 1);
 		coin.gameObject.AddComponent<CoinButton>().coin = coin;
 		prefabs.coin = Prefab(coin).gameObject;
 
@@ -581,8 +581,12 @@ public class GameTests
 		CoinsManager.SetCoins(1000);
 		Coin coin = s.NewCoin();
 		Coin left = s.NewCoin();
-		// What CoinButton sends when the coin is tapped.
-		coin.OnCollectCoin();
+		left.transform.position += new Vector3(300f, 0f, 0f);
+		// A tap on the coin, and the finger lifted away.
+		Vector3 tap = s.main.WorldToScreenPoint(coin.transform.position);
+		Input.mousePosition = new Vector3(tap.x, tap.y, 0f);
+		EngineHost.Step(1f / 30f);
+		Input.mousePosition = new Vector3(-1000f, -1000f, 0f);
 		Host.Run(4f);
 		Assert.True(left != null);
 		for (int i = 0; i < 600 && coin != null; i++)

@@ -70,6 +70,7 @@ class MainMenuScene
 	{
 		GameObject slot = new GameObject("LevelSlot");
 		slot.AddComponent<tk2dSprite>();
+		slot.AddComponent<BoxCollider>().size = new Vector3(30, 30, 1);
 		LevelSlot levelSlot = slot.AddComponent<LevelSlot>();
 		levelSlot.slotButton = slot.AddComponent<tk2dButtonSelectInt>();
 		levelSlot.slotButton.messageName = "OnSelectLevel";
@@ -260,6 +261,16 @@ public class MainMenuTests
 		Assert.False(scene.Shown(MenuPages.SelectLevel));
 	}
 
+	/// <summary>Holds the mouse button over the screen point for a few frames, then lets it go.</summary>
+	static void Press(Vector3 at)
+	{
+		Input.mousePosition = at;
+		Input.mouseButtons[0] = true;
+		Host.Run(0.2f);
+		Input.mouseButtons[0] = false;
+		Host.Run(0.2f);
+	}
+
 	[Fact]
 	public void ChooseAnUnlockedLevelToPlayIt()
 	{
@@ -270,14 +281,13 @@ public class MainMenuTests
 		scene.Start();
 		Host.Run(0.4f);
 		scene.menu.OnSelectLocation(1);
-
-		scene.menu.gameObject.SendMessage("OnSelectLevel", 3);
-		EngineHost.Step(0.02f);
+		// A press beside the slots, and one on a locked slot, start nothing.
+		Vector3 first = Camera.main.WorldToScreenPoint(scene.Slots()[0].transform.position);
+		Press(first + new Vector3(0, 100, 0));
+		Press(Camera.main.WorldToScreenPoint(scene.Slots()[3].transform.position));
 		Assert.Empty(Host.Loaded);
 
-		scene.menu.gameObject.SendMessage("OnSelectLevel", 0);
-		Assert.True(scene.Slots()[0].activeGlow.enabled);
-		EngineHost.Step(0.02f);
+		Press(first);
 		Assert.Equal(new[] { LevelNames.game }, Host.Loaded);
 		Assert.Equal(1, LevelRegistry.GetSelectedLocation());
 		Assert.Equal(0, LevelRegistry.GetSelectedLevel());

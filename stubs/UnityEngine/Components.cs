@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's built-in components (camera, rendering, text, particles, physics,
-// audio, animation): state only. Nothing is drawn or heard, bodies don't move, a raycast hits nothing.
+// audio, animation): state only. Nothing is drawn or heard and bodies don't move; a ray hits box
+// colliders.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -119,9 +120,19 @@ namespace UnityEngine
 	{
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
+		/// <summary>The nearest hit among the enabled colliders of the scene's active objects.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) {
 			hitInfo = new RaycastHit();
-			return false;
+			bool found = false;
+			foreach (Collider collider in Object.FindObjectsOfType(typeof(Collider))) {
+				RaycastHit hit;
+				if (collider.enabled && collider.Raycast(ray, out hit, distance)) {
+					hitInfo = hit;
+					distance = Vector3.Distance(ray.origin, hit.point);
+					found = true;
+				}
+			}
+			return found;
 		}
 	}
 
@@ -135,12 +146,49 @@ namespace UnityEngine
 		public bool enabled = true;
 		public PhysicMaterial material = new PhysicMaterial();
 
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Physics.Raycast(ray, out hitInfo, distance); }
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) {
+			hitInfo = new RaycastHit();
+			float t;
+			if (!Enter(ray, distance, out t))
+				return false;
+			hitInfo.point = ray.origin + ray.direction * t;
+			hitInfo.collider = this;
+			return true;
+		}
+
+		/// <summary>How far along the ray it enters the collider, if within the distance.</summary>
+		internal virtual bool Enter(Ray ray, float distance, out float t) {
+			t = 0f;
+			return false;
+		}
 	}
 
 	public class BoxCollider : Collider
 	{
 		public Vector3 center, size = Vector3.one;
+
+		// In the box's own space the ray stays a line, o + d*t with t the world distance; it is cut
+		// by the three pairs of faces in turn.
+		internal override bool Enter(Ray ray, float distance, out float t) {
+			Vector3 local = transform.InverseTransformPoint(ray.origin);
+			Vector3 step = transform.InverseTransformPoint(ray.origin + ray.direction) - local;
+			float[] o = { local.x, local.y, local.z }, d = { step.x, step.y, step.z };
+			float[] c = { center.x, center.y, center.z }, half = { Mathf.Abs(size.x) / 2f, Mathf.Abs(size.y) / 2f, Mathf.Abs(size.z) / 2f };
+			float near = 0f, far = distance;
+			for (int axis = 0; axis < 3; axis++) {
+				float low = c[axis] - half[axis], high = c[axis] + half[axis];
+				if (d[axis] == 0f) {
+					if (o[axis] < low || o[axis] > high)
+						near = far + 1f;
+					continue;
+				}
+				float t1 = (low - o[axis]) / d[axis], t2 = (high - o[axis]) / d[axis];
+				near = Math.Max(near, Math.Min(t1, t2));
+				far = Math.Min(far, Math.Max(t1, t2));
+			}
+			t = near;
+			return near <= far;
+		}
 
 		public Vector3 extents { get { return size * 0.5f; } set { size = value * 2f; } }
 	}

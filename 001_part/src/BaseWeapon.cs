@@ -348,7 +348,7 @@ public abstract class BaseWeapon : MonoBehaviour {
 							AttemptSetAflame(i);
 							Debug.Log("damaging body with "+weaponType);
 							
-							// Wood still counts as a hit and can set a zombie aflame, but deals no
+							// An anvil still counts as a hit and can set a zombie aflame, but deals no
 							// body damage.
 							if (weaponType != WeaponTypes.Anvil)
 								controllers.gameController.zombieAIs[i].DamageBody(weaponType,damage);

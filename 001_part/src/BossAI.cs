@@ -164,7 +164,7 @@ public class BossAI : MonoBehaviour {
 				if (weaponType == WeaponTypes.Rock) {
 						headLife --;
 			
-						// With headLifeFull 3, the first hammer shows slot 2, the second slot 1,
+						// With headLifeFull 3, the first rock shows slot 2, the second slot 1,
 						// the third drops the head, and further hits go to the body.
 						switch (headLife) {
 						case 2:
@@ -186,7 +186,7 @@ public class BossAI : MonoBehaviour {
 						headHitSlot2.renderer.enabled = true;
 						headHitSlot2.SetSpriteIdByName (weaponType.ToString ());
 						DetachHead ();
-						// Head life goes negative by the weapon damage, so later hammer hits skip
+						// Head life goes negative by the weapon damage, so later rock hits skip
 						// the cases that show marks.
 						headLife = -WeaponsInfo.GetDamage(weaponType);
           

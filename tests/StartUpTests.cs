@@ -109,27 +109,29 @@ public class StartUpTests
 	public void WithTheLocalFlagOffThePlistIsDownloadedFirst()
 	{
 		Host.Fresh();
-		PlistLoader.SetIsLocalPlist(false);
-		Host.Add<PlistLoader>();
-		// The request runs in real time while frames are stepped.
-		for (int i = 0; i < 1000 && EngineHost.Errors.Count == 0; i++) {
-			EngineHost.Step(0.02f);
-			System.Threading.Thread.Sleep(10);
-		}
-		// There is no network here: the download fails, an empty file is kept and cannot be parsed.
-		Assert.Equal("", File.ReadAllText(Application.persistentDataPath + "/FZ.plist"));
-		Assert.Single(EngineHost.Errors);
-
 		// Once a plist was saved, the download is skipped and the saved copy is read.
-		PlistLoader.SetIsLocalPlist(true);
 		Host.Add<PlistLoader>();
 		EngineHost.Step(0.02f);
 		PlistLoader.SetIsLocalPlist(false);
-		EngineHost.Errors.Clear();
 		Host.Add<PlistLoader>();
 		EngineHost.Step(0.02f);
 		Assert.Empty(EngineHost.Errors);
 		Assert.Equal(2, WeaponsInfo.GetDamage(WeaponTypes.BurningAxe));
+
+		// A forced download fails here (no network): the saved copy is kept and read again.
+		string path = Application.persistentDataPath + "/FZ.plist", saved = File.ReadAllText(path);
+		TextWriter console = System.Console.Out;
+		StringWriter log = new StringWriter();
+		System.Console.SetOut(log);
+		Host.Add<PlistLoader>().forceDownload = true;
+		// The request runs in real time while frames are stepped.
+		for (int i = 0; i < 1000 && !log.ToString().Contains("Updating game info!") && EngineHost.Errors.Count == 0; i++) {
+			EngineHost.Step(0.02f);
+			System.Threading.Thread.Sleep(10);
+		}
+		System.Console.SetOut(console);
+		Assert.Equal(saved, File.ReadAllText(path));
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]

@@ -135,10 +135,10 @@ public abstract class BaseWeapon : MonoBehaviour {
 					rigidbody.angularVelocity= new Vector3(0,0,-1000);
 					}
 		} else {
-			// Pausing sets lastFramePaused, and the first unpaused frame of physics flight turns
-			// kinematic back on, freezing the body where it is.
+			// Pausing sets lastFramePaused, and the first unpaused frame turns kinematic back on
+			// for a weapon still on its path; past the last node it stays with physics.
 			if (lastFramePaused){
-				rigidbody.isKinematic=true;
+				rigidbody.isKinematic=currentParabolaPoint<controllers.drawParabola.points.Length-1;
 				lastFramePaused=false;
 			}
 		}

@@ -88,6 +88,12 @@ public class BossAI : MonoBehaviour {
 				SetBurning(true);
 				headLife--;
 				bodyLife--;
+				if(headLife == 0){
+						DetachHead();
+				}
+				if(bodyLife < 0){
+						CommenceDie1();
+				}
 				UpdateHealthBar();
 		
 		}
@@ -192,6 +198,9 @@ public class BossAI : MonoBehaviour {
           
 				} else if (weaponType == WeaponTypes.Suriken){
 						bodyLife -= 2;
+						if (bodyLife < 0) {
+								CommenceDie1();
+						}
 				}
 				
 				UpdateHealthBar();
@@ -487,6 +496,7 @@ public class BossAI : MonoBehaviour {
 	
 		private void CommenceDestroyedCatapult(){
 				bossAnimation.Play(BossAnimationNames.idle);
+				bossBehaviour = BossBehaviours.DestroyedCatapult;
 				controllers.catapultController.DestroyCatapult();
 		}
 	
@@ -551,7 +561,7 @@ public class BossAI : MonoBehaviour {
 		}
 	
 		/// <summary>
-		/// Score rises on every call while the death animation plays only once.
+		/// Score rises and the death animation plays only once, on the first call.
 		/// </summary>
 		public void CommenceDie1(){
 				bossBehaviour = BossBehaviours.Die1;
@@ -559,8 +569,8 @@ public class BossAI : MonoBehaviour {
 		     bossAnimation[BossAnimationNames.death].wrapMode = WrapMode.Once;
 						bossAnimation.Play(BossAnimationNames.death);
 		    playedDeathAnim = true;
+						controllers.gameModel.score ++;
 		  }
-				controllers.gameModel.score ++;
 				heathBar.SetNoHealth();
 		}
 

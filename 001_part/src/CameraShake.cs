@@ -19,9 +19,11 @@ public class CameraShake : MonoBehaviour {
 	}
 	
 	public void StartShake (float shakeTime) {
-		// The start position is captured on every call, so a shake started mid-shake is centred on
-		// the displaced spot.
-		originalPosition=transform.position;
+		// The start position is captured only when no shake runs, so a shake started mid-shake
+		// keeps the first one's centre.
+		if(this.shakeTime<=0){
+			originalPosition=transform.position;
+		}
 		this.shakeTime=shakeTime;
 		SetNewTargetPos();
 	}
@@ -35,6 +37,9 @@ public class CameraShake : MonoBehaviour {
 			}
 		
 			shakeTime-=Time.deltaTime;
+			if(shakeTime<=0){
+				transform.position=originalPosition;
+			}
 		}
 		
 		

@@ -347,7 +347,7 @@ public class CatapultController : MonoBehaviour
 			Vector3 tempVector = new Vector3(0, 0, zAngle);
 			Vector3 currentPosition = Vector3.Lerp(
 				catapultParts.triangle.transform.eulerAngles, tempVector,
-				Time.time * .3f); 
+				Time.deltaTime * 20 * .3f); 
 			catapultParts.triangle.transform.eulerAngles = currentPosition;
 		}		
 		else if(catapultNumber == 1) //catapult #2

@@ -87,7 +87,7 @@ public class ChipNDaleAI : MonoBehaviour {
 				transform.Translate(new Vector3(walkSpeed*Time.deltaTime, 0,0));	
 				chipNDaleAnimation.Play(ChipNDaleAnimationNames.walk);
 				CheckSquirrelsDistance();
-	      if(controllers.gameModel.squirrelsRemaining <1){
+	      if(chipNDaleBehaviour == ChipNDaleBehaviours.WalkToSquirrel && controllers.gameModel.squirrelsRemaining <1){
 	         CommenceEscapeToLair();
 	      }
 		}
@@ -147,6 +147,7 @@ public class ChipNDaleAI : MonoBehaviour {
 										controllers.gameView.SetSquirrelSaved(i);
 										
 										CommenceCarrySquirrelToLair();
+										break;
 								}
 						}
 				}

@@ -113,8 +113,12 @@ public class DragBunnyCS : MonoBehaviour {
 				controllers.gameView.DisplayWeaponsSelection(false, true);
 				canMove = true;
 				myTransform.Translate(Vector3.up * addHeightWhenClicked);
-				gravitySetting = myRigidbody.useGravity;
-				freezeRotationSetting = myRigidbody.freezeRotation;
+				// The settings are saved on the first step of a drag only, before they are changed.
+				if(!wasDragging)
+				{
+					gravitySetting = myRigidbody.useGravity;
+					freezeRotationSetting = myRigidbody.freezeRotation;
+				}
 				myRigidbody.useGravity = false;
 				myRigidbody.freezeRotation = freezeRotationOnDrag;
 				yPos = myTransform.position.y;

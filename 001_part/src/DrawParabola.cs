@@ -120,10 +120,10 @@ public class DrawParabola : MonoBehaviour {
 
 		finalParabola.localScale = new Vector3 (newParabolaScale, newParabolaScale, newParabolaScale);
 
+		finalParabola.transform.position = controllers.catapultController.catapultParts.loadedAmmo.transform.position;
+
 		SetFinalPointNearGround ();
 		DrawPolyParabola ();
-
-		finalParabola.transform.position = controllers.catapultController.catapultParts.loadedAmmo.transform.position;
 		// The arc and arrow stay hidden until the ammo is dragged at least 60 units.
 		if (controllers.catapultController.bunnyDragDistance < 60 || !controllers.catapultController.draggingBunny) {
 

@@ -29,7 +29,7 @@ public class DuplicateZombie : MonoBehaviour {
 				Vector3 pos = Camera.mainCamera.ScreenToWorldPoint(Input.mousePosition);
 				// Fixes the depth at 30 for every spawned zombie.
 				pos.z=30.0f;
-				GameObject go = Instantiate(prefabs[(int)(prefabs.Length * Random.value)],pos, Quaternion.identity)as GameObject;
+				GameObject go = Instantiate(prefabs[Random.Range(0, prefabs.Length)],pos, Quaternion.identity)as GameObject;
 				zombieAmount++;
                 zombieAmountText.text=zombieAmount.ToString();
 				
@@ -37,7 +37,7 @@ public class DuplicateZombie : MonoBehaviour {
 		
 		allowCreateZombie=false;
 		}
-		if(Input.GetMouseButtonUp(0)) {
+		if(!Input.GetMouseButton(0)) {
 			allowCreateZombie=true;
 			
 		}

@@ -128,8 +128,7 @@ public class GameController : MonoBehaviour
 			return;
 		}
 		Debug.Log ("spawning zombie "+zombieToSpawn);
-		// Random.value can be exactly 1.0, and in that case the index equals graves.Length.
-		int graveNumber = (int)(UnityEngine.Random.value * graves.Length);
+		int graveNumber = UnityEngine.Random.Range (0, graves.Length);
 		Vector3 pos = graves [graveNumber].transform.position;
 		GameObject zombie = Instantiate (zombiePrefab, pos, Quaternion.identity) as GameObject;
 		ZombieAI zombieAI = zombie.GetComponent<ZombieAI> ();
@@ -315,7 +314,7 @@ public class GameController : MonoBehaviour
 		catapultVisuals = Instantiate (controllers.gamePrefabs.catapultVisualsPrefabs [catapultNumber], 
 			controllers.gameView.catapultVisualsPosition.position, Quaternion.identity) as GameObject;
 		catapultVisuals.transform.parent = controllers.gameView.catapultVisualsPosition;
-		catapultVisuals.transform.position = Vector3.zero;
+		catapultVisuals.transform.localPosition = Vector3.zero;
 		
 		controllers.catapultController.catapultParts = catapultVisuals.GetComponent<CatapultParts> ();
 		controllers.catapultController.activeProjectile = controllers.catapultController.catapultParts.loadedAmmo;
@@ -414,7 +413,7 @@ public class GameController : MonoBehaviour
 			mapCameraRect.y=0.4f;
 			mapCamera.camera.rect=mapCameraRect;
 			mapCamera.transform.position=Utils.SetY(mapCamera.transform.position,-1903.706f);
-			mapCameraElements.transform.position=Utils.SetY(mapCamera.transform.position,2434.11f);
+			mapCameraElements.transform.position=Utils.SetY(mapCameraElements.transform.position,2434.11f);
 		}
 		floor = GameObject.Find ("Floor").transform;
 		if (backgroundNumber == 0 || backgroundNumber == 1) {
@@ -820,6 +819,7 @@ public class GameController : MonoBehaviour
 
 	public void BeginGameAfterSelection ()
 	{
+		inventoryWeaponsNumber = 0;
 		for (int i = 0; i < weaponsAmount; i++) {
 			if (weaponsInventory [i] != 0)
 				inventoryWeaponsNumber++;

@@ -110,7 +110,7 @@ public class ObjectPool:MonoBehaviour
 					
 						if(this.GetComponent<ParticleEmitter>())
 						{
-							this.GetComponent<ParticleEmitter>().enabled = isPaused;						
+							this.GetComponent<ParticleEmitter>().enabled = !isPaused;						
 						}				
 					}
 

@@ -81,10 +81,14 @@ public class PlistLoader:MonoBehaviour {
 				var errorString = www.error;
 				Debug.Log(errorString);
 			}
-			SetIsPlistDownloaded();
-			TextWriter textWriter = new StreamWriter(xmlFileDirLocal);
-			textWriter.Write(www.text);
-			textWriter.Close();
+			// A failed download keeps the saved plist and the flag, so the next start tries again.
+			if(www.error==null)
+			{
+				SetIsPlistDownloaded();
+				TextWriter textWriter = new StreamWriter(xmlFileDirLocal);
+				textWriter.Write(www.text);
+				textWriter.Close();
+			}
 		}
 
 		if(GetIsPlistDownloaded())

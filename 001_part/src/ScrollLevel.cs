@@ -85,6 +85,11 @@ public class ScrollLevel : MonoBehaviour {
 	void UpdateEditor () {
 		float xR=Input.mousePosition.y/Screen.height;
 		FingerNearBunny();
+		// A release ends the touch wherever it happens, so the next press starts from its own spot.
+		if (Input.GetMouseButtonUp(0)){
+			
+			touchBegan=false;
+		}
 		// The top 13% and bottom 12% of the screen are ignored, which keeps the button areas free.
 		if(controllers.catapultController.draggingBunny||xR<0.12f||xR>0.87f)return;
 		if(Input.GetMouseButton(0) &&allowScroll&& !fingerInRange){ 
@@ -104,13 +109,6 @@ public class ScrollLevel : MonoBehaviour {
 			controllers.gameView.StopFollowing();
 		}
 			
-		
-		
-		if (Input.GetMouseButtonUp(0)){
-			
-			touchBegan=false;
-		}
-		
 		
 		
 	}

@@ -18,7 +18,7 @@ public class Shadow : MonoBehaviour {
 			return;
 		}
 
-		transform.position = new Vector3(followObject.transform.position.x, transform.parent.position.y, followObject.transform.position.x);
+		transform.position = new Vector3(followObject.transform.position.x, transform.parent.position.y, followObject.transform.position.z);
 	}
 
 	public void InitShadow(Controllers controllers, GameObject followObject, float size)

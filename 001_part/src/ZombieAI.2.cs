@@ -159,9 +159,11 @@ public class ZombieAI : MonoBehaviour {
 			switch(headHits)
 			{
 			case(2):
+				headHitSlot2.renderer.enabled = true;
 				headHitSlot2.SetSpriteIdByName(weaponType.ToString());
 				break;
 			case(1):
+				headHitSlot1.renderer.enabled = true;
 				headHitSlot1.SetSpriteIdByName(weaponType.ToString());
 				break;
 			}
@@ -245,8 +247,9 @@ public class ZombieAI : MonoBehaviour {
 				}
 			}
 		}
-		// Death needs bodyLife below zero, so reaching exactly zero leaves the zombie alive.
-		if(bodyLife < 0)
+		// Death needs bodyLife below zero, so reaching exactly zero leaves the zombie alive; a
+		// dying zombie does not die again.
+		if(bodyLife < 0 && behaviour != ZombieBehaviours.Die)
 		{
 			CommenceDie();
 		}
@@ -663,6 +666,7 @@ public class ZombieAI : MonoBehaviour {
 			controllers.gameController.bossAI.CommenceEatSquirrel(carriedSquirrel);
 			controllers.gameView.SetSquirrelRed(squirrelID);
 			transform.localScale = transform.localScale.SetX(-transform.localScale.x);
+			hasSquirrel = false;
 			CommenceWalkToCatapult();
 		}
 	}
@@ -778,6 +782,7 @@ public class ZombieAI : MonoBehaviour {
 	private void CommenceDestroyedCatapult()
 	{
 		zombieAnimation.Play(ZombieAnimationNames.eat);
+		behaviour = ZombieBehaviours.DestroyedCatapult;
 		controllers.catapultController.DestroyCatapult();
 	}
 

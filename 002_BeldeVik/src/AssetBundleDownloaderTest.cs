@@ -49,6 +49,10 @@ public class AssetBundleDownloaderTest : MonoBehaviour {
 		
 		www = new WWW(strPath);
 		yield return www;
+		if (www.error != null) {
+			Debug.Log(www.error);
+			yield break;
+		}
 		
 		request = www.assetBundle.LoadAsync(assetBundleName, typeof(GameObject));
 		yield return request;

@@ -130,9 +130,9 @@ public static class LevelRegistry
 
     private static void SaveProgress(int location, int level)
     {
-        // Both level and location must be at or past the stored values, so a level lower than the
-        // stored one does not save in a later location.
-        if (GetProgressLevel() <= level && GetProgressLocation() <= location)
+        // A later location always saves, whatever its level; in the stored location the level must
+        // be at or past the stored one.
+        if (GetProgressLocation() < location || (GetProgressLocation() == location && GetProgressLevel() <= level))
         {
             PlayerPrefs.SetInt(levelsProgressString, level);
             PlayerPrefs.SetInt(locationProgressString, location);

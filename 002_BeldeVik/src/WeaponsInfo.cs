@@ -112,10 +112,10 @@ public class WeaponsInfo {
 	
 	/// <summary>
 	/// Reads plistHashTable[PlistCategories.WEAPONS] as a Hashtable of weapon names to Hashtables
-	/// holding int "Damage", "WeaponReloadTimes" and "WeaponExplosionRange". Enum.Parse is
+	/// holding int "Damage", "WeaponReloadTimes", "WeaponExplosionRange" and "WeaponExplosionDamage". Enum.Parse is
 	/// case-sensitive and throws ArgumentException for a name that is not in WeaponTypes. The (int)
 	/// casts are unboxing casts, so a missing key, or a value boxed as another numeric type,
-	/// throws. Call this before GetDamage, GetReloadTime or GetExplosionRange. Those throw
+	/// throws. Call this before GetDamage, GetReloadTime, GetExplosionRange or GetExplosionDamage. Those throw
 	/// KeyNotFoundException for any weapon the plist did not list.
 	/// </summary>
 	public static void InitWeaponsFromPlist(Hashtable plistHashTable){
@@ -129,6 +129,7 @@ public class WeaponsInfo {
 			_weaponDamage[weapon] = ((int)weaponValuesHashTable["Damage"]);
 			 _weaponReloadTimes[weapon]  = ((int) weaponValuesHashTable["WeaponReloadTimes"]);
 			 _weaponExplosionRange[weapon] =  ((int) weaponValuesHashTable["WeaponExplosionRange"]);
+			 _weaponExplosionDamage[weapon] =  ((int) weaponValuesHashTable["WeaponExplosionDamage"]);
 			// This is set inside the loop, so None only gets a reload time of 1 when the plist
 			// lists at least one weapon.
 			_weaponReloadTimes [WeaponTypes.None] = 1;

@@ -405,6 +405,7 @@ public class CombatTests
 		Vector3 aim = c.drawParabola.points[23].position;
 
 		Release();
+		Assert.True(c.dragBunnyCS.rigidbody.useGravity);
 		PoolableObject shot = axes.poolObjects[0];
 		Assert.True(shot.isInUse);
 		Assert.Same(shot.pooledObject, catapult.activeProjectile);
@@ -413,6 +414,17 @@ public class CombatTests
 		Assert.False(c.drawParabola.renderer.enabled);
 		Assert.True(c.gameController.cameraFollowProjectile);
 		Assert.Equal(0f, c.gameController.weaponCurrentReloadTime[WeaponTypes.Axe]);
+
+		// Paused and resumed past the arc's end, the shot stays with physics.
+		for (int i = 0; i < 30 * 5 && shot.pooledObject.rigidbody.isKinematic; i++)
+			EngineHost.Step(Frame);
+		Host.Run(0.1f);
+		foreach (bool paused in new[] { true, false }) {
+			c.gameModel.isGamePaused = paused;
+			c.objectPool.SetPoolsPaused(paused);
+			EngineHost.Step(Frame);
+		}
+		Assert.False(shot.pooledObject.rigidbody.isKinematic);
 
 		Host.Run(6f);
 		Assert.Equal(CatapultStates.Idle, catapult.GetCatapultState());
@@ -570,6 +582,8 @@ public class CombatTests
 		zombie.DamageBody(WeaponTypes.Axe, 2);
 		Assert.Equal(ZombieBehaviours.Die, zombie.behaviour);
 		Assert.Null(c.gameController.zombieAIs[0]);
+		// Hit again while dying, it does not die twice.
+		zombie.DamageBody(WeaponTypes.Axe, 2);
 		Assert.Equal(1, c.gameModel.score);
 		Assert.False(zombie.GetComponentInChildren<HealthBar>().greenBar.renderer.enabled);
 		Assert.Null(GameObject.Find("Coin(Clone)"));
@@ -625,6 +639,13 @@ public class CombatTests
 		Assert.Equal(ZombieBehaviours.WalkToCatapult, zombie.behaviour);
 		Assert.Equal("SquirrelKill", c.gameView.squirrelsGUI[0].GetSpriteName());
 		Assert.Equal(0, c.gameModel.squirrelsCarriedByZombies);
+		// Killed after handing the squirrel over, the zombie gives nothing back; another one
+		// stays far off.
+		Arena.Zombie(c, 5000, slot: 1);
+		c.gameModel.coinsCollected = 1200;
+		zombie.DamageBody(WeaponTypes.Axe, 3);
+		Assert.Equal(4, c.gameModel.squirrelsRemaining);
+		Assert.Equal(0, c.gameModel.squirrelsCarriedByZombies);
 		Host.Run(0.8f);
 		Assert.False(squirrels[0]);
 		Host.Run(0.8f);
@@ -662,6 +683,21 @@ public class CombatTests
 		Assert.True(boss);
 		Host.Run(0.2f);
 		Assert.False(boss);
+
+		// Shurikens to the head take two body lives each and end a boss below zero.
+		boss = Arena.Boss(c, 600);
+		boss.CommenceWalkToCatapult();
+		for (int i = 0; i < 3; i++)
+			boss.DamageHead(WeaponTypes.Suriken);
+		Assert.Equal(BossBehaviours.Die1, boss.bossBehaviour);
+
+		// A boss at the catapult attacks it until it is destroyed, then stops.
+		c.gamePrefabs.catapultsDestroyed = new[] { Arena.Prefab(new GameObject("CatapultDestroyed")) };
+		boss = Arena.Boss(c, -300);
+		boss.CommenceWalkToCatapult();
+		c.gameModel.catapultHealth = 0.1f;
+		Host.Run(0.5f);
+		Assert.Equal(BossBehaviours.DestroyedCatapult, boss.bossBehaviour);
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -820,6 +856,7 @@ public class CombatTests
 		Assert.InRange(Vector3.Distance(new Vector3(0, 0, -50), camera.position), 0f, 15f);
 		Host.Run(2.1f);
 		Assert.Equal(0, InUse(mines));
+		Assert.Equal(new Vector3(0, 0, -50), camera.position);
 
 		// The bomb counts ten seconds down after landing and goes off on the eleventh.
 		Assert.True(bomb.gameObject.active);
@@ -932,6 +969,22 @@ public class CombatTests
 		EngineHost.Step(Frame);
 		Assert.Equal(3000f + c.gameView.cameraRight.localPosition.x, camera.position.x, 0);
 
+		// A release in the bottom band ends the touch too, so the next press does not jump.
+		float end = camera.position.x;
+		foreach (Vector3 spot in new[] { new Vector3(200, 384, 0), new Vector3(100, 50, 0) }) {
+			Input.mousePosition = spot;
+			Input.mouseButtons[0] = true;
+			EngineHost.Step(Frame);
+		}
+		Input.mouseButtons[0] = false;
+		EngineHost.Step(Frame);
+		Input.mousePosition = new Vector3(700, 384, 0);
+		Input.mouseButtons[0] = true;
+		EngineHost.Step(Frame);
+		Input.mouseButtons[0] = false;
+		EngineHost.Step(Frame);
+		Assert.Equal(end, camera.position.x, 0);
+
 		// Pinching the fingers together zooms out; while two fingers are down the level does not scroll.
 		float size = Camera.main.orthographicSize;
 		Touch a = new Touch { position = new Vector2(400, 400), deltaPosition = new Vector2(10, 0) };
@@ -956,6 +1009,16 @@ public class CombatTests
 			Assert.InRange(head.transform.position.x, 100f, 110f);
 			Assert.InRange(head.transform.position.y, 50f, 60f);
 		}
+
+		// A shadow keeps to its object's x and depth, on the level's ground.
+		Controllers c = Host.Add<Controllers>();
+		c.levelObjects = Host.Add<LevelObjects>();
+		c.levelObjects.levelPosition = Arena.At("Level", 0, -200);
+		Transform rock = Arena.At("Rock", 300, 50);
+		rock.position = new Vector3(300, 50, 20);
+		new GameObject("Shadow").AddComponent<Shadow>().InitShadow(c, rock.gameObject, 2);
+		EngineHost.Step(Frame);
+		Assert.Equal(new Vector3(300, -200, 20), GameObject.Find("Shadow").transform.position);
 
 		MiniMap oldMap = new GameObject("MiniMap").AddComponent<MiniMap>();
 		oldMap.circle = Arena.Child(oldMap.gameObject, "Circle");

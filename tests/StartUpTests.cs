@@ -101,6 +101,7 @@ public class StartUpTests
 		Assert.Equal(3500, StoreRegistry.GetLocationCost(4));
 		Assert.Equal(4, WeaponsInfo.GetDamage(WeaponTypes.TNT));
 		Assert.Equal(100, WeaponsInfo.GetExplosionRange(WeaponTypes.Bomb));
+		Assert.Equal(5, WeaponsInfo.GetExplosionDamage(WeaponTypes.DynamitePack));
 		Assert.Equal(3570, CatapultsRegistry.GetCatapultSpec(2).GetPrice());
 		Assert.Empty(EngineHost.Errors);
 	}

@@ -273,9 +273,13 @@ public class StoreTests : IDisposable
 	{
 		Open(4000);
 		LevelRegistry.UnlockLocation(0);
+		LevelRegistry.SetLocked(0, 5, false);
 		LocationsCards[] cards = StoreScene.Cards<LocationsCards>(store.locationsCardsPositions);
 		StoreScene.Press(cards[1].buttonBuy);
 		Assert.False(LevelRegistry.GetLocationLocked(1));
+		// Progress moves on to the new location's first level.
+		Assert.Equal(1, LevelRegistry.GetProgressLocation());
+		Assert.Equal(0, LevelRegistry.GetProgressLevel());
 		Assert.False(LevelRegistry.IsLevelLocked(1, 0));
 		Assert.Equal(500, CoinsManager.GetCoins());
 		Assert.True(cards[1].iconBought.enabled);

@@ -61,7 +61,7 @@ public class GameController : MonoBehaviour
 	bool notifiedFinalWave;
 	bool bossCommencedWalk;
 	public float bossScaleFactor=2;
-	int zombieEvents;
+	int zombieEventsAmount;
 	public GameObject catapultVisuals;
 	public Transform notificationLabels;
 	public AudioListener audioListener;
@@ -204,18 +204,18 @@ public class GameController : MonoBehaviour
 	/// </summary>
 	public bool IsWeaponReady (WeaponTypes weapon)
 	{
-		if (weapon == 0)
+		if (weapon == WeaponTypes.None)
 			return false;
 		return weaponCurrentReloadTime [weapon] >= WeaponsInfo.GetReloadTime (weapon);
 	}
 
 	public void NullifyWeaponInventorySlot (int slotNumber)
 	{
-		weaponsInventory [slotNumber] = 0;
+		weaponsInventory [slotNumber] = WeaponTypes.None;
 	}
 	public void NullifyWeaponTableSlot(int slotNumber)
 	{
-		weaponsTable[slotNumber]=0;
+		weaponsTable[slotNumber]=WeaponTypes.None;
 	}
 	/// <summary>
 	/// Claims the first empty slot for the given weapon and returns its index, or -1 when every
@@ -224,7 +224,7 @@ public class GameController : MonoBehaviour
 	public int FindFreeWeaponInventorySlot (WeaponTypes weaponToSet)
 	{
 		for (int i = 0; i < weaponsInventory.Length; i++) {
-			if (weaponsInventory [i] == 0) {
+			if (weaponsInventory [i] == WeaponTypes.None) {
 				weaponsInventory [i] = weaponToSet;
 				return i;
 			}
@@ -236,7 +236,7 @@ public class GameController : MonoBehaviour
 		for(int i=0;i<weaponsTable.Length;i++)
 		{
 			Debug.Log(weaponsTable[i]);
-			if(weaponsTable[i]==0)
+			if(weaponsTable[i]==WeaponTypes.None)
 			{
 				weaponsTable[i]=weaponToSet;
 				return i;
@@ -272,12 +272,12 @@ public class GameController : MonoBehaviour
 			weaponMasks [i].mask.localScale = Utils.SetY (weaponMasks [i].mask.localScale, maskScale);
 
 		}
-		WeaponTypes weaponKartoshkaPlug=controllers.catapultController.previousWeapon;
+		WeaponTypes previousWeapon=controllers.catapultController.previousWeapon;
 		// When no weapon is selected, the catapult re-selects the previous weapon as soon as it
 		// has reloaded.
-		if (controllers.catapultController.selectedWeapon == 0 && 
-			weaponCurrentReloadTime [weaponKartoshkaPlug] >= WeaponsInfo.GetReloadTime (weaponKartoshkaPlug))
-			controllers.catapultController.SelectWeapon (weaponKartoshkaPlug);
+		if (controllers.catapultController.selectedWeapon == WeaponTypes.None && 
+			weaponCurrentReloadTime [previousWeapon] >= WeaponsInfo.GetReloadTime (previousWeapon))
+			controllers.catapultController.SelectWeapon (previousWeapon);
 
 	}
 
@@ -404,7 +404,7 @@ public class GameController : MonoBehaviour
 		{
 			buttonPause.transform.Translate(new Vector3(-30,0,0));
 		}
-		// The zombie slot array must exist before UpdateGame and SetGamePaused iterate it.
+		// The zombie slot array must exist before UpdateGame iterates it.
 		zombieAIs = new ZombieAI[maxZombies + maxBosses];
 		if(DeviceTypes.GetDeviceType()==DeviceTypesList.Iphone)
 		{
@@ -501,7 +501,7 @@ public class GameController : MonoBehaviour
 		// allowSpawnZombies is false.
 		UpdateGame ();
 		UpdateZombieCounter ();
-		zombieEvents = controllers.gameModel.currentLevel.GetZombieEventsAmount ();
+		zombieEventsAmount = controllers.gameModel.currentLevel.GetZombieEventsAmount ();
 		controllers.gameView.parralax.SetMiniMapBackground(LevelRegistry.GetSelectedLocation());
 		UpdateCoinsText ();
 		controllers.sepiaToneEffect.enabled=true;
@@ -514,9 +514,9 @@ public class GameController : MonoBehaviour
 		weaponsTable=new WeaponTypes[weaponsTableSize];
 		weaponSelectionButtons = new WeaponSelectionButton[weaponsAmount];
 		for (int i = 0; i < weaponsAmount; i++)
-			weaponsInventory [i] = 0;
+			weaponsInventory [i] = WeaponTypes.None;
 		for(int i=0;i<weaponsTableSize;i++)
-			weaponsTable[i]=0;
+			weaponsTable[i]=WeaponTypes.None;
 		int locationNumber = LevelRegistry.GetSelectedLocation ();
 		int levelNumber = LevelRegistry.GetSelectedLevel ();
 		// Every weapon that has been reached or purchased gets the next table slot in enum order.
@@ -549,8 +549,8 @@ public class GameController : MonoBehaviour
 			Vector3 flagPos = controllers.gameView.flagStartPosition.localPosition;
 			// The flag sits along the green bar in proportion to wave time over game length. For
 			// example, a wave at 30 of 90 is placed one third of greenBarDistance from the start.
-			float est = controllers.gameModel.currentLevel.GetWaveTime (i) / controllers.gameModel.currentLevel.GetGameLength ();
-			flagPos.x -= est * -controllers.gameView.greenBarDistance ;
+			float waveTimeFraction = controllers.gameModel.currentLevel.GetWaveTime (i) / controllers.gameModel.currentLevel.GetGameLength ();
+			flagPos.x -= waveTimeFraction * -controllers.gameView.greenBarDistance ;
 			GameObject flag = Instantiate (controllers.gamePrefabs.flag, flagPos, Quaternion.identity) as GameObject;
 			flag.transform.parent = controllers.gameView.flagStartPosition.parent;
 			flag.transform.localPosition = flagPos;
@@ -641,9 +641,8 @@ public class GameController : MonoBehaviour
 						controllers.gameModel.announcedWave++;
 						controllers.gameModel.currentWave++;
 				}
-		float currentGameProgress=controllers.gameModel.gameProgressCurrent;
 		// Spawning is limited to the number of events recorded at init.
-		if (controllers.gameModel.currentLevel.HasCurrentEventArrived (currentGameProgress)&&spawnedZombies<zombieEvents) {
+		if (controllers.gameModel.currentLevel.HasCurrentEventArrived (controllers.gameModel.gameProgressCurrent)&&spawnedZombies<zombieEventsAmount) {
 			ZombieTypes zombieType = controllers.gameModel.currentLevel.GetCurrentEventsZombie ();
 			SpawnZombie (zombieType);
 			UpdateZombieCounter ();
@@ -821,7 +820,7 @@ public class GameController : MonoBehaviour
 	{
 		inventoryWeaponsNumber = 0;
 		for (int i = 0; i < weaponsAmount; i++) {
-			if (weaponsInventory [i] != 0)
+			if (weaponsInventory [i] != WeaponTypes.None)
 				inventoryWeaponsNumber++;
 		}
 		// The method returns early without starting when fewer weapons are chosen than are
@@ -849,7 +848,7 @@ public class GameController : MonoBehaviour
 
 		if (allSelected) {
 			for (int i = 0; i < weaponsAmount; i++) {
-				if (weaponsInventory [i] == 0)
+				if (weaponsInventory [i] == WeaponTypes.None)
 					weaponIconPositions [i].gameObject.SetActiveRecursively (false);
 			}
 			for (int i = 0; i < weaponSelectionButtons.Length; i++) {
@@ -889,11 +888,11 @@ public class GameController : MonoBehaviour
 		controllers.gameModel.SetSelectedWeapons ();
 		// The first inventory weapon starts fully reloaded so it can be fired right away. Entry 0
 		// (no weapon) gets a time too, so lookups on an empty slot do not throw.
-		WeaponTypes weaponWithLongestReload = weaponsInventory [0];
-		weaponCurrentReloadTime [weaponWithLongestReload] = 
-				WeaponsInfo.GetReloadTime (weaponWithLongestReload);
-		weaponCurrentReloadTime [0] = 1;
-		controllers.catapultController.SelectWeapon (weaponWithLongestReload);
+		WeaponTypes firstInventoryWeapon = weaponsInventory [0];
+		weaponCurrentReloadTime [firstInventoryWeapon] = 
+				WeaponsInfo.GetReloadTime (firstInventoryWeapon);
+		weaponCurrentReloadTime [WeaponTypes.None] = 1;
+		controllers.catapultController.SelectWeapon (firstInventoryWeapon);
 		
 		controllers.gameView.SetCameraSizeMax ();
 		SpawnBoss (controllers.gameModel.currentLevel.GetBossType ());
@@ -971,7 +970,7 @@ public class GameController : MonoBehaviour
 		// screen.
 		nextLevelWeapon = WeaponsInfo.GetWeaponOnLocation (secetLocation, secetLevel + 1);
 		LevelRegistry.UnlockLevel (LevelRegistry.GetSelectedLocation (), secetLevel + 1);
-		if (nextLevelWeapon != 0) {
+		if (nextLevelWeapon != WeaponTypes.None) {
 			Debug.Log ("displaying weapon info for =" + nextLevelWeapon);
 			DisplayWeaponInfo (nextLevelWeapon);
 			WeaponsInfo.SetWeaponReached (nextLevelWeapon);
@@ -1011,9 +1010,8 @@ public class GameController : MonoBehaviour
 
 	public void DisplayCompletionScreen ()
 	{
-		string infoTitle = "Congratulations!";
 		SetGUI (guiInfo);
-		this.infoTitle.text = infoTitle;
+		infoTitle.text = "Congratulations!";
 		infoImage.SetSpriteIdByName ("CompletedScreen");
 		InfoDescription.gameObject.transform.localScale = new Vector3 (0.2f, 0.2f, 0.2f);
 		InfoDescription.text = "You've completed this game!" + Environment.NewLine +
@@ -1024,9 +1022,8 @@ public class GameController : MonoBehaviour
 	}
 	public void DisplayNeedBuyLocationScreen()
 	{
-		string infoTitle = "Congratulations!";
 		SetGUI (guiInfo);
-		this.infoTitle.text = infoTitle;
+		infoTitle.text = "Congratulations!";
 		infoImage.SetSpriteIdByName ("MiniMapBunny");
 		InfoDescription.gameObject.transform.localScale = new Vector3 (0.2f, 0.2f, 0.2f);
 		InfoDescription.text = "Congratulations! " +Environment.NewLine+ "You've completed all of the levels" 
@@ -1108,12 +1105,12 @@ public class GameController : MonoBehaviour
 		Hashtable specificLocationHash=(Hashtable)locationsDic["Location"+locationNumber];
 		foreach(DictionaryEntry kvp in zombiesDic)
 		{
-			string zombieNumberStr=kvp.Key.ToString();
-			Hashtable zombieInfoHash=(Hashtable)zombiesDic[zombieNumberStr];
+			string zombieTypeName=kvp.Key.ToString();
+			Hashtable zombieInfoHash=(Hashtable)zombiesDic[zombieTypeName];
 			// Plist zombie keys must parse as ZombieTypes names, or Enum.Parse throws. Keys that
 			// are already present make zombiePlistInfo.Add throw, for example when this runs twice
 			// on the same controller.
-			ZombieTypes zombieType=(ZombieTypes)(int)System.Enum.Parse(typeof(ZombieTypes), zombieNumberStr);
+			ZombieTypes zombieType=(ZombieTypes)System.Enum.Parse(typeof(ZombieTypes), zombieTypeName);
 			int starsAmount=(int)zombieInfoHash["StarsAmount"];
 
 
@@ -1128,9 +1125,9 @@ public class GameController : MonoBehaviour
 		Debug.Log(	availableZombiesArrayList);
 
 		for (int i=0;i<availableZombiesArrayList.Count;i++) {
-			availableZombieTypes.Add((ZombieTypes)(int)System.Enum.Parse(typeof(ZombieTypes), (string)availableZombiesArrayList[i]));
-			Hashtable zombieType=(Hashtable)zombiesDic[availableZombieTypes[i].ToString()];
-			int spawnZombieTime=	(int)zombieType["SpawnTime"];
+			availableZombieTypes.Add((ZombieTypes)System.Enum.Parse(typeof(ZombieTypes), (string)availableZombiesArrayList[i]));
+			Hashtable zombieInfoHash=(Hashtable)zombiesDic[availableZombieTypes[i].ToString()];
+			int spawnZombieTime=	(int)zombieInfoHash["SpawnTime"];
 			eventSpawnTimes.Add (availableZombieTypes[i], spawnZombieTime);
 			Debug.Log(availableZombieTypes[i]);
 				}
@@ -1146,7 +1143,7 @@ public class GameController : MonoBehaviour
 			zombieEvents.Add (new ZombieEvent (rndZombieType
 				,rndZombieTime));
 		}
-		Hashtable wavesNumbersArray=(Hashtable)specificLocationHash["LevelWavesAmounts"];
+		Hashtable levelWavesAmounts=(Hashtable)specificLocationHash["LevelWavesAmounts"];
 		int wavesNumber = 1;
 		int waveLevelLow=2;
 		int waveLevelHigh=5;
@@ -1154,7 +1151,7 @@ public class GameController : MonoBehaviour
 		// Picks the highest wave count i from 2 to 5 whose "Waves"+i threshold is at or below
 		// levelNumber. The count stays 1 if no threshold has been reached.
 		for (int i=waveLevelLow; i<=waveLevelHigh; i++) {
-				int waveLevel=(int)wavesNumbersArray["Waves"+i];
+				int waveLevel=(int)levelWavesAmounts["Waves"+i];
 			if (waveLevel <= levelNumber && i > wavesNumber)
 					wavesNumber = i;
 		}
@@ -1175,7 +1172,7 @@ public class GameController : MonoBehaviour
 			int waveZombiesAmountLow = 2;
 			// Sets the number of wave zombies, with a minimum of 2. The inner loop starts at j=1,
 			// so one fewer event than this value is added.
-			int waveZombiesAmount = (int)Mathf.Max (waveZombiesAmountLow, i+1+locationNumber+levelNumber/3);
+			int waveZombiesAmount = Mathf.Max (waveZombiesAmountLow, i+1+locationNumber+levelNumber/3);
 
 			for (int j = 1; j < waveZombiesAmount; j++) {
 				// The same exclusive upper bound applies here, as does Range(1,2), which always
@@ -1188,20 +1185,19 @@ public class GameController : MonoBehaviour
 			}
 
 		}
-		string firstWaveLevelKey="FirstBossLevel";
-		int firstWaveLevel=(int)specificLocationHash[firstWaveLevelKey];
+		int firstBossLevel=(int)specificLocationHash["FirstBossLevel"];
 		int bossLevelSpacing=(int)specificLocationHash["BossLevelSpacing"];
 		ArrayList miniBosses=(ArrayList)specificLocationHash["MiniBosses"];
 		int miniBossesAmount=0;
 		int miniBossSpawned=0;
 		int bossLevelCounter=0;
-		Debug.Log("First boss level = "+firstWaveLevel+", bossLevelSpacing  ="+bossLevelSpacing);
+		Debug.Log("First boss level = "+firstBossLevel+", bossLevelSpacing  ="+bossLevelSpacing);
 		// The number of mini-bosses starts at 1 on FirstBossLevel and grows by one every
 		// bossLevelSpacing levels after it. For example, first level 2, spacing 2 and selected
 		// level 6 give 3 mini-bosses.
-		if(firstWaveLevel<=LevelRegistry.GetSelectedLevel()){
+		if(firstBossLevel<=LevelRegistry.GetSelectedLevel()){
 			miniBossesAmount=1;
-			for(int i=firstWaveLevel;i<LevelRegistry.GetSelectedLevel();i++)
+			for(int i=firstBossLevel;i<LevelRegistry.GetSelectedLevel();i++)
 			{
 				bossLevelCounter++;
 				if(bossLevelCounter>=bossLevelSpacing)
@@ -1219,7 +1215,7 @@ public class GameController : MonoBehaviour
 		for (int i=0; i<miniBosses.Count; i++) {
 			if(miniBossSpawned<miniBossesAmount){
 				int miniBossSpawnTimeCurrent=(int)((i+1)*miniBossSpawnTime);
-				ZombieTypes miniBossType=(ZombieTypes)(int)System.Enum.Parse(typeof(ZombieTypes), (string)miniBosses[i]);
+				ZombieTypes miniBossType=(ZombieTypes)System.Enum.Parse(typeof(ZombieTypes), (string)miniBosses[i]);
 				zombieEvents.Add (new ZombieEvent(miniBossType,miniBossSpawnTimeCurrent));
 				miniBossSpawned++;
 			}

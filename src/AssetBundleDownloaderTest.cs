@@ -61,12 +61,11 @@ public class AssetBundleDownloaderTest : MonoBehaviour {
 			Instantiate(request.asset, objectPosition.position, Quaternion.identity);
 			
 			if (!isOnHardDrive) {
-				string cachedAssetBundle = offlinePath;
-		        FileStream cache = new FileStream(cachedAssetBundle, FileMode.Create);
+		        FileStream cache = new FileStream(offlinePath, FileMode.Create);
 
-		        cache.Write(www.bytes, 0, (int)www.bytes.Length);
+		        cache.Write(www.bytes, 0, www.bytes.Length);
 		        cache.Close();
-		        Debug.Log ("Cache saved: " + cachedAssetBundle);
+		        Debug.Log ("Cache saved: " + offlinePath);
 				
 				PlayerPrefsX.SetBool(assetBundlePrefsString + assetBundleName, true);
 			}

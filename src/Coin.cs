@@ -6,7 +6,7 @@ public class Coin : MonoBehaviour
 	public Controllers controllers;
 	bool collected;
 	Transform coinsWaypoint;
-	Vector3 coinPosition;
+	Vector3 targetPosition;
 	/// <summary>
 	/// An uncollected coin lives 5 seconds and fades out over its last second.
 	/// </summary>
@@ -24,8 +24,8 @@ public class Coin : MonoBehaviour
 			Random.Range(-moveStepSpeed, moveStepSpeed), moveStepSpeed, 0);
 		this.controllers = controllers;
 		coinsWaypoint = controllers.gameView.coinsWaypoint;
-		coinPosition = coinsWaypoint.position;
-		coinPosition.z += 50;
+		targetPosition = coinsWaypoint.position;
+		targetPosition.z += 50;
 	}
 	
 	public void Start()
@@ -73,8 +73,8 @@ public class Coin : MonoBehaviour
 		else
 		{
 			transform.position = Vector3.MoveTowards(transform.position, 
-				                  coinPosition, Time.time * .3f);
-			if(Utils.Get2DDistance(transform.position, coinPosition) < 3)
+				                  targetPosition, Time.time * .3f);
+			if(Utils.Get2DDistance(transform.position, targetPosition) < 3)
 			{
 				sprite.gameObject.layer = 16;
 				// Each collected coin adds a random 65 to 89, since Random.Range excludes its

@@ -34,7 +34,7 @@ public class DrawParabola : MonoBehaviour {
 	
 	//Initiate procedural trajectory path
 	public void Init() {
-		var tmpSphere = new GameObject();
+		var pointTemplate = new GameObject();
 		points = new Transform[pointsNumber];
 
 		// The pivot starts 30 degrees down and turns a further 5 degrees per point, so after 25
@@ -43,7 +43,7 @@ public class DrawParabola : MonoBehaviour {
 
 
 		for (int i = 0; i < pointsNumber; i++) {
-			GameObject newPoint = Instantiate (tmpSphere, pointPosition.position, Quaternion.identity) as GameObject;
+			GameObject newPoint = Instantiate (pointTemplate, pointPosition.position, Quaternion.identity) as GameObject;
 			newPoint.transform.parent = container;
 			pivotPoint.Rotate(new Vector3(0,0,pointsRotation));
 			points[i] = newPoint.transform;
@@ -80,8 +80,7 @@ public class DrawParabola : MonoBehaviour {
 		{
 			// Needs the LineRenderer added in Init, so Init must run first; its vertex count
 			// equals pointsNumber, so every index i is valid.
-			var lr = GetComponent<LineRenderer>();
-			lr.SetPosition(i, points[i].transform.position);
+			GetComponent<LineRenderer>().SetPosition(i, points[i].transform.position);
 		}    	
 	}
 	
@@ -109,9 +108,7 @@ public class DrawParabola : MonoBehaviour {
 		// the last point moves 42 to the right of it and down to y=40.
 		float height = (points[points.Length-2].position.y - groundHeight) * 0.6f;
 
-		Vector3 newPos = new Vector3(points[points.Length-2].transform.position.x + height*0.7f, points[points.Length-2].transform.position.y - height, finalPoint.position.z);
-		
-		finalPoint.position = newPos;
+		finalPoint.position = new Vector3(points[points.Length-2].transform.position.x + height*0.7f, points[points.Length-2].transform.position.y - height, finalPoint.position.z);
 	}
 
 	

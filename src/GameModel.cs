@@ -44,8 +44,7 @@ public class GameModel : MonoBehaviour {
 	public  float GetTimeToWave(){
 		// Positive while the current wave is still ahead, negative once progress has passed its
 		// start time.
-		float wave=currentLevel.GetWaveTime(currentWave)-gameProgressCurrent;
-		return wave;
+		return currentLevel.GetWaveTime(currentWave)-gameProgressCurrent;
 	}
 	
 	public  float GetFinalWaveTime(){

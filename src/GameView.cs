@@ -159,11 +159,11 @@ public class GameView : MonoBehaviour {
 		// The farther the camera is from the background centre, the smaller the base size: at
 		// distance 0 the base is 720, at 1000 it is 560.
 		float affectedDistancePoint = (basicZoomPoint-parralax.centerDistance*0.4f) ;
-		float t=affectedDistancePoint*0.4f;
+		float baseSize=affectedDistancePoint*0.4f;
 		
 		// The result is clamped to the range set in Init, so userZoom cannot push the size past
 		// either limit.
-		float searchedSize=t+userZoom;
+		float searchedSize=baseSize+userZoom;
 		if(searchedSize<minScreenSize){
 			searchedSize=minScreenSize;
 		}else if(searchedSize>maxScreenSize){
@@ -213,14 +213,14 @@ public class GameView : MonoBehaviour {
 		if(controllers.catapultController.activeProjectile){
 			
 			
-			float projectileDistance=controllers.catapultController.activeProjectile.transform.position.x;
+			float projectileX=controllers.catapultController.activeProjectile.transform.position.x;
 			
 			
 			// The camera only moves right toward the projectile and never back. The lerp runs once
 			// per swipe position, so more positions mean a faster catch-up.
-			if(mainCamera.transform.localPosition.x<projectileDistance){
+			if(mainCamera.transform.localPosition.x<projectileX){
 				for (int i=0;i<swipePositions.Length;i++) {	
-					mainCamera.transform.localPosition=Utils.SetX(mainCamera.transform.localPosition,Mathf.Lerp(mainCamera.transform.localPosition.x,projectileDistance,Time.deltaTime));
+					mainCamera.transform.localPosition=Utils.SetX(mainCamera.transform.localPosition,Mathf.Lerp(mainCamera.transform.localPosition.x,projectileX,Time.deltaTime));
 				}
 			}
 			

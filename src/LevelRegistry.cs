@@ -22,8 +22,8 @@ public static class LevelRegistry
     /// <summary>
     /// These strings are saved keys, and changing one loses existing progress.
     /// </summary>
-    private static String selectedLevel = "seletedLevel";
-    private static String selectedLocation = "seletedLocation";
+    private static String selectedLevelString = "seletedLevel";
+    private static String selectedLocationString = "seletedLocation";
     private static String isLockedString = "IsLocked";
     private static String levelsProgressString = "LevelsProgress";
     private static String locationProgressString = "LocationProgress";
@@ -364,9 +364,7 @@ public static class LevelRegistry
 	{
 		// The key joins the numbers with no separator, so location 1 level 12 and location 11
 		// level 2 would collide; this is the same key form LevelInfo uses.
-		int squirrelsAmount = PlayerPrefs.GetInt( rescuedSquirrelsRecordString + location + level, 0 );
-
-		return squirrelsAmount;
+		return PlayerPrefs.GetInt( rescuedSquirrelsRecordString + location + level, 0 );
 	}
 
 	/*
@@ -382,25 +380,25 @@ public static class LevelRegistry
 	 * what level game to launch etc*/
     public static void SetSelectedLevel(int location, int levelNumber)
 	{
-        PlayerPrefs.SetInt(selectedLevel, levelNumber);
-        PlayerPrefs.SetInt(selectedLocation, location);
+        PlayerPrefs.SetInt(selectedLevelString, levelNumber);
+        PlayerPrefs.SetInt(selectedLocationString, location);
         Debug.Log("---> setting selected location=" + location);
     }
 
 	public static int GetSelectedLevel()
     {
         // Returns 0 when nothing has been saved.
-        return PlayerPrefs.GetInt(selectedLevel);
+        return PlayerPrefs.GetInt(selectedLevelString);
     }
 
 	public static int GetSelectedLocation()
     {
-        return PlayerPrefs.GetInt(selectedLocation);
+        return PlayerPrefs.GetInt(selectedLocationString);
     }
 
     public static void SetSelectedLocation ( int locationNumber )
     {
-        PlayerPrefs.SetInt(selectedLocation, locationNumber);
+        PlayerPrefs.SetInt(selectedLocationString, locationNumber);
 	}
 
 	///<sumamry>
@@ -409,8 +407,8 @@ public static class LevelRegistry
 	public static string GetLevelStory()
 	{
 		// Same lookup as GetStory, with explicit defaults of 0.
-		int level = PlayerPrefs.GetInt( selectedLevel, 0 );
-		int location = PlayerPrefs.GetInt( selectedLocation, 0 );
+		int level = PlayerPrefs.GetInt( selectedLevelString, 0 );
+		int location = PlayerPrefs.GetInt( selectedLocationString, 0 );
 		return levelsStories[location, level];
 	}
 

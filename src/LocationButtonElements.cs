@@ -13,7 +13,7 @@ public class LocationButtonElements : MonoBehaviour {
 	/// Shows the lock and cost label and greys the image and text; SetVisualsUnlocked undoes all
 	/// four.
 	/// </summary>
-	public void SetVisualsLocked(int levelCost)
+	public void SetVisualsLocked(int locationNumber)
 	{
 		lockSprite.renderer.enabled = true;
 
@@ -25,7 +25,7 @@ public class LocationButtonElements : MonoBehaviour {
 
 
 		labelCost.renderer.enabled = true;
-		labelCost.text = "Cost:"+ StoreRegistry.GetLocationCost(levelCost) + " coins";
+		labelCost.text = "Cost:"+ StoreRegistry.GetLocationCost(locationNumber) + " coins";
 	}
 
 	public void SetVisualsUnlocked()

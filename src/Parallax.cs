@@ -46,12 +46,12 @@ public class Parallax : MonoBehaviour {
 		centerDistance=Mathf.Abs(mainCamera.transform.position.x-backgroundCenter.transform.position.x);	
 		
 		// Only backgrounds 2, 3 and 4 scroll; layer 1 never moves.
-		if(backgroundNumber==2||backgroundNumber==3||backgroundNumber==4)UpdateParralax2();
+		if(backgroundNumber==2||backgroundNumber==3||backgroundNumber==4)UpdateParallaxLayers();
 
 	}
 	
 
-	private void UpdateParralax2 () {
+	private void UpdateParallaxLayers () {
 		// The factors give the layer speeds: layer 0 moves at a tenth of the camera's x, layer 3
 		// at three tenths.
 		layers[0].transform.localPosition=Utils.SetX(layers[0].transform.localPosition,mainCamera.transform.position.x *0.1f-1700);	

@@ -4,7 +4,7 @@ public class PinchZoom : MonoBehaviour {
 	private float minCameraSize;   
 	public float maxCameraSize; 
 	
-	private float keyboardZoomSpeed=10;
+	private float zoomSpeed=10;
 	
 	private bool scrollDisabled;
 	
@@ -85,7 +85,7 @@ public class PinchZoom : MonoBehaviour {
 			float prevTouchDeltaMag = (touchZeroPrevPos - touchOnePrevPos).magnitude;
 			float touchDeltaMag = (touchZero.position - touchOne.position).magnitude;		
 			// Spreading the fingers apart gives a positive delta, which zooms in.
-			zoomDelta = (touchDeltaMag - prevTouchDeltaMag)*keyboardZoomSpeed*0.5f;
+			zoomDelta = (touchDeltaMag - prevTouchDeltaMag)*zoomSpeed*0.5f;
 			
 		}
 		
@@ -93,9 +93,9 @@ public class PinchZoom : MonoBehaviour {
 		//PC debug
 		if(Application.isEditor){
 			if(Input.GetKey(KeyCode.UpArrow)){
-				zoomDelta=keyboardZoomSpeed;
+				zoomDelta=zoomSpeed;
 			}else if(Input.GetKey(KeyCode.DownArrow)){
-				zoomDelta=-keyboardZoomSpeed;
+				zoomDelta=-zoomSpeed;
 			}
 			
 		}

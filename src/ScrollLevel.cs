@@ -44,7 +44,7 @@ public class ScrollLevel : MonoBehaviour {
 	public  void Init () {
 		originalPosition=transform.localPosition;
 		
-		// iPad gets wider scroll bounds; every other device also drags more slowly.
+		// iPad gets wider scroll bounds.
 		if(DeviceTypes.GetDeviceType()==DeviceTypesList.Ipad){
 			
 			minXposOffset=320;
@@ -70,10 +70,10 @@ public class ScrollLevel : MonoBehaviour {
 	
 	
 	void FingerNearBunny(){
-		Vector3 screen=Camera.mainCamera.WorldToScreenPoint(controllers.catapultController.bunnyContainer.transform.position);
+		Vector3 bunnyScreenPosition=Camera.mainCamera.WorldToScreenPoint(controllers.catapultController.bunnyContainer.transform.position);
 		
 		// A press within 140 pixels of the bunny does not scroll the level.
-		fingerInRange=Vector3.Distance(screen,Input.mousePosition)<140;
+		fingerInRange=Vector3.Distance(bunnyScreenPosition,Input.mousePosition)<140;
 		
 	}
 	
@@ -83,7 +83,7 @@ public class ScrollLevel : MonoBehaviour {
 	
 	
 	void UpdateEditor () {
-		float xR=Input.mousePosition.y/Screen.height;
+		float mouseHeightFraction=Input.mousePosition.y/Screen.height;
 		FingerNearBunny();
 		// A release ends the touch wherever it happens, so the next press starts from its own spot.
 		if (Input.GetMouseButtonUp(0)){
@@ -91,17 +91,17 @@ public class ScrollLevel : MonoBehaviour {
 			touchBegan=false;
 		}
 		// The top 13% and bottom 12% of the screen are ignored, which keeps the button areas free.
-		if(controllers.catapultController.draggingBunny||xR<0.12f||xR>0.87f)return;
+		if(controllers.catapultController.draggingBunny||mouseHeightFraction<0.12f||mouseHeightFraction>0.87f)return;
 		if(Input.GetMouseButton(0) &&allowScroll&& !fingerInRange){ 
 			
-			Vector3 touchDeltaPosition =Input.mousePosition;	
+			Vector3 touchPosition =Input.mousePosition;	
 			
 			if(!touchBegan){
 				ResetLastPressedX();
 				touchBegan=true;
 			}
 			// The drag scales with the orthographic size, so the scroll keeps pace with the zoom.
-			sceneMove.Move((touchDeltaPosition.x-lastPressedX)*Camera.mainCamera.orthographicSize*0.01f);
+			sceneMove.Move((touchPosition.x-lastPressedX)*Camera.mainCamera.orthographicSize*0.01f);
 			
 			ResetLastPressedX();
 			

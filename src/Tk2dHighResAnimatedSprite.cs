@@ -9,9 +9,8 @@ public class Tk2dHighResAnimatedSprite : MonoBehaviour
         // Swaps the animation library once, only on a new device and when a name is set.
         if (DeviceTypes.GetDeviceNew() && this.highResAnimationName != string.Empty)
         {
-            string text = "Animations/" + this.highResAnimationName;
-            tk2dSpriteAnimation anim = (tk2dSpriteAnimation)Resources.Load(text, typeof(tk2dSpriteAnimation));
-            base.GetComponent<tk2dAnimatedSprite>().anim = anim;
+            string animationPath = "Animations/" + this.highResAnimationName;
+            base.GetComponent<tk2dAnimatedSprite>().anim = (tk2dSpriteAnimation)Resources.Load(animationPath, typeof(tk2dSpriteAnimation));
         }
     }
 

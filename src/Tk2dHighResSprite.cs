@@ -8,8 +8,8 @@ public class Tk2dHighResSprite : MonoBehaviour
     {
         if (DeviceTypes.GetDeviceNew() && this.highResAtlasCollectionName != string.Empty)
         {
-            string text = "Atlasses/" + this.highResAtlasCollectionName + "/" + this.highResAtlasCollectionName + "_Data/data";
-            tk2dSpriteCollectionData collectionData = (tk2dSpriteCollectionData)Resources.Load(text, typeof(tk2dSpriteCollectionData));
+            string collectionPath = "Atlasses/" + this.highResAtlasCollectionName + "/" + this.highResAtlasCollectionName + "_Data/data";
+            tk2dSpriteCollectionData collectionData = (tk2dSpriteCollectionData)Resources.Load(collectionPath, typeof(tk2dSpriteCollectionData));
             // Read the name first: the switch sets sprite id 0, and the name then finds the
             // matching sprite in the new collection.
             string spriteName = base.GetComponent<tk2dSprite>().GetSpriteName();

@@ -18,21 +18,21 @@ public class Tk2dSetSpriteIpad : MonoBehaviour
         // assigned in the scene.
         if (DeviceTypes.GetDeviceType() == DeviceTypesList.Ipad && this.atlasCollectionName != string.Empty)
         {
-            string text = string.Empty;
+            string collectionPath = string.Empty;
             tk2dSpriteCollectionData collectionData = null;
             if (this.loadFromAssets)
             {
                 AssetBundle assetBundle = Loader.GetAssetBundle(this.assetBundleName);
-                GameObject gameObject = assetBundle.Load("data") as GameObject;
-                UnityEngine.Object.Instantiate(gameObject);
-                collectionData = gameObject.GetComponent<tk2dSpriteCollectionData>();
+                GameObject collectionPrefab = assetBundle.Load("data") as GameObject;
+                UnityEngine.Object.Instantiate(collectionPrefab);
+                collectionData = collectionPrefab.GetComponent<tk2dSpriteCollectionData>();
             }
             else if (!this.loadFromAssets)
             {
                 // The path uses assetsExportPathFlash, not atlasCollectionName, which only gates
                 // the switch.
-                text = "AssetBundlesExport/" + this.assetsExportPathFlash + "_Data/data";
-                collectionData = (tk2dSpriteCollectionData)Resources.Load(text, typeof(tk2dSpriteCollectionData));
+                collectionPath = "AssetBundlesExport/" + this.assetsExportPathFlash + "_Data/data";
+                collectionData = (tk2dSpriteCollectionData)Resources.Load(collectionPath, typeof(tk2dSpriteCollectionData));
             }
             // Capture the name before the switch resets to sprite 0, then restore it by name.
             string spriteName = base.GetComponent<tk2dSprite>().GetSpriteName();

@@ -10,12 +10,12 @@ public class Tk2dSetSpriteIphone : MonoBehaviour
         {
             // iPhone loads the Android-suffixed atlas, so a name "Props" reads
             // Atlasses/PropsAndroid_Data/data.
-            string text = "Android";
+            string atlasSuffix = "Android";
             if (this.atlasCollectionName != string.Empty)
             {
-                string text2 = "Atlasses/" + this.atlasCollectionName + text + "_Data/data";
-                Debug.Log(text2);
-                tk2dSpriteCollectionData collectionData = (tk2dSpriteCollectionData)Resources.Load(text2, typeof(tk2dSpriteCollectionData));
+                string collectionPath = "Atlasses/" + this.atlasCollectionName + atlasSuffix + "_Data/data";
+                Debug.Log(collectionPath);
+                tk2dSpriteCollectionData collectionData = (tk2dSpriteCollectionData)Resources.Load(collectionPath, typeof(tk2dSpriteCollectionData));
                 Debug.Log(collectionData);
                 // Keep the sprite name across the switch to sprite 0.
                 string spriteName = base.GetComponent<tk2dSprite>().GetSpriteName();

@@ -53,13 +53,13 @@ public class WeaponSelectionButton : MonoBehaviour {
 					
 				}
 			}else if(weaponButtonState==WeaponButtonStates.InWeaponsBar){
-				int newTargetInventorySlot=controllers.gameController.FindFreeWeaponsTableSlot(selectWeaponButton.message);
-				if(newTargetInventorySlot!=-1){
+				int newTableSlot=controllers.gameController.FindFreeWeaponsTableSlot(selectWeaponButton.message);
+				if(newTableSlot!=-1){
 					transform.parent = controllers.gameView.weaponsTablePlank;
 					// Only the bar slot is cleared here; the table slot that was found is not
 					// recorded in weaponSelectionButtons.
 					controllers.gameController.NullifyWeaponInventorySlot(targetInventorySlot);
-					targetInventorySlot = newTargetInventorySlot;
+					targetInventorySlot = newTableSlot;
 					CommenceTravellingToSelectionTable();
 				}
 			}

@@ -121,8 +121,8 @@ public class WeaponsInfo {
 	public static void InitWeaponsFromPlist(Hashtable plistHashTable){
 		Hashtable weaponsTable = (Hashtable) plistHashTable[PlistCategories.WEAPONS];
 		
-		foreach (DictionaryEntry weaponCategory in weaponsTable) {
-			String weaponString = weaponCategory.Key.ToString();
+		foreach (DictionaryEntry weaponEntry in weaponsTable) {
+			String weaponString = weaponEntry.Key.ToString();
 			WeaponTypes weapon = (WeaponTypes) Enum.Parse(typeof(WeaponTypes),weaponString);
 			Hashtable weaponValuesHashTable = (Hashtable)weaponsTable[weaponString];
 			

@@ -273,8 +273,8 @@ public class ZombieAI : MonoBehaviour {
 		flames.transform.localPosition = flames.transform.localPosition.SetZ(-1);
 		
 		// Random factor in [-0.4, 0.4): with walkSpeed 40 the result lies between 24 and 56.
-		float randomSet = (Random.value - 0.5f) * 0.8f;
-		walkSpeed = walkSpeed + walkSpeed * randomSet;
+		float speedVariation = (Random.value - 0.5f) * 0.8f;
+		walkSpeed = walkSpeed + walkSpeed * speedVariation;
 		
 		headHitSlot1.renderer.enabled = false;
 		headHitSlot2.renderer.enabled = false;

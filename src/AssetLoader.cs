@@ -24,7 +24,7 @@ public class AssetLoader : MonoBehaviour {
 		StartCoroutine(LoadAsset (assetBundleName));
 	}
 	
-	IEnumerator LoadAsset(string url) {
+	IEnumerator LoadAsset(string bundleName) {
 		if (Loader.GetAssetBundle(assetBundleName))
 		{
 			target.SendMessage("OnAssetAlreadyExists");
@@ -39,7 +39,7 @@ public class AssetLoader : MonoBehaviour {
 				string errorString = "ERROR (" + assetBundleName + ")=" + www.error;				
 				Loader.SetLoadLevel(LevelNames.downloadFailed);
 				Debug.Log (errorString);
-				Debug.Log (url);
+				Debug.Log (bundleName);
 			} else {
 				assetBundle = www.assetBundle;
 			
@@ -57,7 +57,7 @@ public class AssetLoader : MonoBehaviour {
 	//Call this once ready to receive asset.
 	public AssetBundle RetrieveAsset() {
 		CheckAssetLoaded();
-		//put it in static dictionary here to access from other scripts in this scene
+		//put it in the static list here to access from other scripts in this scene
 		Loader.AddAssetBundleToList(this.assetBundleName, assetBundle);
 		return this.assetBundle;
 	}

@@ -285,14 +285,14 @@ public class BossAI : MonoBehaviour {
 				float factor = 0.5f;
 		
 		
-				Vector3 sp = new Vector3(384,384,384);
+				Vector3 hitMarkScale = new Vector3(384,384,384);
 		
-				headHitSlot1.scale = sp;
-				headHitSlot2.scale = sp;
-				bodyHitSlot1Front.scale = sp;
-				bodyHitSlot2Front.scale = sp;
-				bodyHitSlot1Back.scale = sp;
-				bodyHitSlot2Back.scale = sp;
+				headHitSlot1.scale = hitMarkScale;
+				headHitSlot2.scale = hitMarkScale;
+				bodyHitSlot1Front.scale = hitMarkScale;
+				bodyHitSlot2Front.scale = hitMarkScale;
+				bodyHitSlot1Back.scale = hitMarkScale;
+				bodyHitSlot2Back.scale = hitMarkScale;
 		}
 		
 		/// <summary>

@@ -150,7 +150,7 @@ public class CatapultController : MonoBehaviour
 		bunnyDragDistance = Mathf.Abs(bunnyContainer.transform.position.x - 
 			bunnyMaxPos.transform.position.x);
 		// The 140 offset moves where the arc starts growing; both distances are horizontal only.
-		float bunnyMinPos = Mathf.Abs(controllers.dragBunnyCS.bunnyMinPos.transform.position.x 
+		float bunnyMinDistance = Mathf.Abs(controllers.dragBunnyCS.bunnyMinPos.transform.position.x 
 			- bunnyContainer.transform.position.x) - 140;
 		if(catapultState == CatapultStates.Idle || catapultState == CatapultStates.Drag)
 		{
@@ -165,7 +165,7 @@ public class CatapultController : MonoBehaviour
 				
 				// Example: drag distance 300, min value 100 and range coefficient 1 give 200 *
 				// 0.03 = 6. Anything below 0.88 is clamped so the arc never collapses.
-				float parabolaSize = (bunnyDragDistance - bunnyMinPos) * 0.03f * catapultRangeCoef;
+				float parabolaSize = (bunnyDragDistance - bunnyMinDistance) * 0.03f * catapultRangeCoef;
 				
 				if(parabolaSize < minParabolaSize) 
 				{
@@ -230,9 +230,9 @@ public class CatapultController : MonoBehaviour
 				projectileLaunched = true;
 			}
 			
-			int bunnyFinishPos = 2;
+			int bunnyHomeDistance = 2;
 			
-			if(bunnyDragDistance < bunnyFinishPos && projectileLaunched == false)
+			if(bunnyDragDistance < bunnyHomeDistance && projectileLaunched == false)
 			{
 				controllers.gameView.DisplayWeaponsSelection(true, true);
 
@@ -242,7 +242,7 @@ public class CatapultController : MonoBehaviour
 			
 			// Once the bunny is back within 2 units, the cycle ends and the catapult returns to
 			// Idle whether or not anything fired.
-			if(bunnyDragDistance < bunnyFinishPos)
+			if(bunnyDragDistance < bunnyHomeDistance)
 			{				
 				projectileLaunched = false;
 				catapultState = CatapultStates.Idle;
@@ -278,10 +278,10 @@ public class CatapultController : MonoBehaviour
 	{
 		// The lerp factor is scaled by deltaTime, so a larger value closes more of the gap each
 		// frame.
-		int bunnyPullDuration = 10;//high value makes the pull faster
+		int bunnyPullSpeed = 10;//high value makes the pull faster
 		bunnyContainer.transform.position = Utils.SetX(bunnyContainer.transform.position,
 		   Mathf.Lerp(bunnyContainer.transform.position.x, 
-			bunnyMaxPos.transform.position.x, bunnyPullDuration * Time.deltaTime));
+			bunnyMaxPos.transform.position.x, bunnyPullSpeed * Time.deltaTime));
 	}
 	
 	public void SetCatapultEmpty()
@@ -297,37 +297,37 @@ public class CatapultController : MonoBehaviour
 	
 	void UpdateCatapultFiringRotation()
 	{		
-		int rotationDuration = 20;
+		int rotationSpeed = 20;
 		catapultParts.catapultSpoon.transform.eulerAngles =
 			Utils.SetZ(catapultParts.catapultSpoon.transform.eulerAngles, 
 				Mathf.Lerp(catapultParts.catapultSpoon.transform.eulerAngles.z, 
-			0, Time.deltaTime * rotationDuration));//spoon settings
+			0, Time.deltaTime * rotationSpeed));//spoon settings
 		
 		if(catapultNumber == 0)//catapult #1
 		{
 			catapultParts.catapultCogWheel2.transform.eulerAngles = 
 				Utils.SetZ(catapultParts.catapultSpoon.transform.eulerAngles, 
 				       Mathf.Lerp(catapultParts.catapultSpoon.transform.eulerAngles.z, 
-				0, Time.deltaTime * rotationDuration));
+				0, Time.deltaTime * rotationSpeed));
 		}		
 		else if(catapultNumber == 2)//catapult #3
 		{
 			// A sine of drag distance swings the triangle 15 degrees either side of 150.
 			float zAngle = Mathf.Sin(bunnyDragDistance*0.1f) * 15f + 150f;
-			Vector3 tempVector = new Vector3(0, 0, zAngle);
-			Vector3 currentPosition = Vector3.Lerp(
-				catapultParts.triangle.transform.eulerAngles, tempVector,
-				Time.deltaTime * rotationDuration * .3f); 
-			catapultParts.triangle.transform.eulerAngles = currentPosition;
+			Vector3 targetAngles = new Vector3(0, 0, zAngle);
+			Vector3 newAngles = Vector3.Lerp(
+				catapultParts.triangle.transform.eulerAngles, targetAngles,
+				Time.deltaTime * rotationSpeed * .3f); 
+			catapultParts.triangle.transform.eulerAngles = newAngles;
 		}	
 		else if(catapultNumber == 1)//catapult #2
 		{
 			catapultParts.catapultCogWheel1.transform.eulerAngles = 
 				Utils.SetZ(catapultParts.catapultSpoon.transform.eulerAngles, 
-				           Time.deltaTime * rotationDuration);//spoon parts
+				           Time.deltaTime * rotationSpeed);//spoon parts
 			catapultParts.catapultCogWheel2.transform.eulerAngles =
 				Utils.SetZ(catapultParts.catapultSpoon.transform.eulerAngles,
-				           Time.deltaTime * rotationDuration);
+				           Time.deltaTime * rotationSpeed);
 		}		
 	}
 	
@@ -344,11 +344,11 @@ public class CatapultController : MonoBehaviour
 		else if(catapultNumber == 2) //catapult #3
 		{
 			float zAngle = Mathf.Sin(bunnyDragDistance*0.1f) * 15f + 150f;
-			Vector3 tempVector = new Vector3(0, 0, zAngle);
-			Vector3 currentPosition = Vector3.Lerp(
-				catapultParts.triangle.transform.eulerAngles, tempVector,
+			Vector3 targetAngles = new Vector3(0, 0, zAngle);
+			Vector3 newAngles = Vector3.Lerp(
+				catapultParts.triangle.transform.eulerAngles, targetAngles,
 				Time.deltaTime * 20 * .3f); 
-			catapultParts.triangle.transform.eulerAngles = currentPosition;
+			catapultParts.triangle.transform.eulerAngles = newAngles;
 		}		
 		else if(catapultNumber == 1) //catapult #2
 		{
@@ -418,7 +418,7 @@ public class CatapultController : MonoBehaviour
 	{
 		for (int i = 0; i < controllers.objectPool.pools.Length; i++) 
 		{
-			// Trail pools are matched by the name pattern "White"/"Black" plus "Pool".
+			// Trail pools are matched by the trail type's name plus "Pool".
 			if (controllers.objectPool.pools[i].name == trailType.ToString() + "Pool")
 			{
 				controllers.objectPool.pools[i].DeactivateObjects();
@@ -442,22 +442,22 @@ public class CatapultController : MonoBehaviour
 		
 		Vector3 start = 
 			controllers.catapultController.catapultParts.loadedAmmo.transform.position;
-		Transform sample  = controllers.catapultController.catapultParts.loadedAmmo.transform;
+		Transform ammoTransform  = controllers.catapultController.catapultParts.loadedAmmo.transform;
 		
 		// Gravity is negative, so -Vy / gravity gives a positive time to the peak. Doubling it
 		// gives the total flight time on flat ground.
 		float timeDown = (-Vy) / gravity;
 		float timeTotal = timeDown*2;
-		float td = (Vy* timeDown + 0.5f * gravity*Mathf.Pow(timeDown,2));
-		float timeSegment = Vx * timeTotal;
+		float peakHeight = (Vy* timeDown + 0.5f * gravity*Mathf.Pow(timeDown,2));
+		float flightDistance = Vx * timeTotal;
 		
-		Vector3 peak = new Vector3(0, td, timeSegment/2);
-		Vector3 end = new Vector3(0, 0, Mathf.Abs(timeSegment));
+		Vector3 peak = new Vector3(0, peakHeight, flightDistance/2);
+		Vector3 end = new Vector3(0, 0, Mathf.Abs(flightDistance));
 		
-		Vector3 endWorldPeak = sample.position + sample.TransformDirection(peak);
-		Vector3 endWorldLocal = sample.position + sample.TransformDirection(end);
+		Vector3 endWorldPeak = ammoTransform.position + ammoTransform.TransformDirection(peak);
+		Vector3 endWorld = ammoTransform.position + ammoTransform.TransformDirection(end);
 		
 		Debug.DrawLine(start, endWorldPeak, Color.blue);
-		Debug.DrawLine(endWorldPeak, endWorldLocal, Color.red);
+		Debug.DrawLine(endWorldPeak, endWorld, Color.red);
 	}
 }

@@ -49,9 +49,9 @@ public class DrawCatapultRopes : MonoBehaviour
 			if(i == 3)
 			{
 				// This assumes catapultRopePoints has at least lengthOfLineRenderer entries.
-				Vector3 tempVector = catapultRopePoints[i].transform.position;
-				tempVector.z = 120;
-				lineRenderer.SetPosition(i, tempVector);		
+				Vector3 pointPosition = catapultRopePoints[i].transform.position;
+				pointPosition.z = 120;
+				lineRenderer.SetPosition(i, pointPosition);		
 			}
 			else
 			{

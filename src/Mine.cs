@@ -100,19 +100,19 @@ public class Mine : BaseWeapon {
 		
 			if (controllers.gameController.zombieAIs[i]!=null){
 				
-					float dist2 = Utils.Get2DDistance(transform.position,controllers.gameController.zombieAIs[i].bodyCenter.position);
+					float distance = Utils.Get2DDistance(transform.position,controllers.gameController.zombieAIs[i].bodyCenter.position);
 			
 					// Every zombie in range calls this again, which restarts the countdown sound.
-					if (dist2<mineCountdownRange){
+					if (distance<mineCountdownRange){
 						CommenceCountdown();
 					}
 			}
 		}
 		
 		if (controllers.gameController.bossAI!=null){
-			float dist2 = Utils.Get2DDistance(transform.position,controllers.gameController.bossAI.bodyCenter.position);
+			float distance = Utils.Get2DDistance(transform.position,controllers.gameController.bossAI.bodyCenter.position);
 			
-					if (dist2<mineCountdownRange){
+					if (distance<mineCountdownRange){
 						CommenceCountdown();
 					}
 		} 

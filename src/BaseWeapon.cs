@@ -37,7 +37,7 @@ public abstract class BaseWeapon : MonoBehaviour {
 	
 	int damage=1;
 	
-	float newDistance = 10;
+	float nodeReachedDistance = 10;
 	
 	//collision detection points for determining collisions
 	public abstract void UpdateWeaponFlyingCollisions();
@@ -110,13 +110,13 @@ public abstract class BaseWeapon : MonoBehaviour {
 
 				transform.Rotate (new Vector3(0,0,-200*Time.deltaTime));
 				// When Close to Destination Node, Set New Target
-				if (Vector3.Distance(transform.position, nextNode) < newDistance){
+				if (Vector3.Distance(transform.position, nextNode) < nodeReachedDistance){
 					if (currentParabolaPoint<controllers.drawParabola.points.Length-1){		
 						currentParabolaPoint++;
 						
 						nextNode = path[currentParabolaPoint];
 					
-						newDistance=Vector3.Distance(path[currentParabolaPoint-1],path[currentParabolaPoint])*.05f;
+						nodeReachedDistance=Vector3.Distance(path[currentParabolaPoint-1],path[currentParabolaPoint])*.05f;
 												
 					}
 				
@@ -230,8 +230,8 @@ public abstract class BaseWeapon : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Alpha drops by 1 per second and scale by 1/deltaTime per second, so a fully opaque sprite is
-	/// pooled after about one second.
+	/// Alpha drops by 1 per second while each frame takes deltaTime of the scale off it, so a fully
+	/// opaque sprite is pooled after about one second.
 	/// </summary>
 	protected void DisappearWeapon () {
 			weaponSprite.color=new Color(weaponSprite.color.r,weaponSprite.color.g,weaponSprite.color.b,weaponSprite.color.a-(Time.deltaTime));
@@ -253,7 +253,7 @@ public abstract class BaseWeapon : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Drops a smoke puff every 50 units travelled: four white puffs, then one red, repeating.
+	/// Drops a smoke puff every 50 units travelled: four large puffs, then one small, repeating.
 	/// </summary>
 	void UpdateWeaponTrail () {
 			if (Vector3.Distance(lastTrailPos,transform.position)>trailSpacing){
@@ -318,11 +318,11 @@ public abstract class BaseWeapon : MonoBehaviour {
 		
 				if(controllers.gameController.zombieAIs[i].headCenter && controllers.gameController.zombieAIs[i].headLife>0) {	
 			
-					float dist = Utils.Get2DDistance(transform.position,controllers.gameController.zombieAIs[i].headCenter.position);
+					float headDistance = Utils.Get2DDistance(transform.position,controllers.gameController.zombieAIs[i].headCenter.position);
 				
 					// Head hits need weaponRange to hold a value for every weapon type that calls
 					// this.
-					if (dist<controllers.gameController.weaponRange[weaponType]){
+					if (headDistance<controllers.gameController.weaponRange[weaponType]){
 					
 						
 						if(weaponType ==WeaponTypes.Axe || weaponType == WeaponTypes.DoubleAxe || weaponType == WeaponTypes.Torch || weaponType ==WeaponTypes.TNT) {
@@ -338,9 +338,9 @@ public abstract class BaseWeapon : MonoBehaviour {
 				}
 			
 		
-				float dist2 = Utils.Get2DDistance(transform.position,controllers.gameController.zombieAIs[i].bodyCenter.position);
+				float bodyDistance = Utils.Get2DDistance(transform.position,controllers.gameController.zombieAIs[i].bodyCenter.position);
 			
-					if (dist2<controllers.gameController.weaponRange[weaponType]){
+					if (bodyDistance<controllers.gameController.weaponRange[weaponType]){
 					
 					
 						//weapon specific damage
@@ -374,9 +374,9 @@ public abstract class BaseWeapon : MonoBehaviour {
 		for (int i=0;i<controllers.gameController.zombieAIs.Length;i++){
 			if (controllers.gameController.zombieAIs[i]!=null){
 		
-				float dist2 = Utils.Get2DDistance(transform.position,controllers.gameController.zombieAIs[i].bodyCenter.position);
+				float bodyDistance = Utils.Get2DDistance(transform.position,controllers.gameController.zombieAIs[i].bodyCenter.position);
 			
-					if (dist2<controllers.gameController.weaponRange[weaponType]){
+					if (bodyDistance<controllers.gameController.weaponRange[weaponType]){
 					
 					
 						//weapon specific damage
@@ -405,9 +405,9 @@ public abstract class BaseWeapon : MonoBehaviour {
 		
 				if(controllers.gameController.zombieAIs[i].headCenter) {	
 			
-					float dist = Utils.Get2DDistance(transform.position,controllers.gameController.zombieAIs[i].headCenter.position);
+					float headDistance = Utils.Get2DDistance(transform.position,controllers.gameController.zombieAIs[i].headCenter.position);
 				
-					if (dist<WeaponsInfo.GetExplosionRange(weaponType)){
+					if (headDistance<WeaponsInfo.GetExplosionRange(weaponType)){
 					
 						
 						if(weaponType ==WeaponTypes.Axe || weaponType == WeaponTypes.DoubleAxe || weaponType == WeaponTypes.Torch || weaponType ==WeaponTypes.TNT) {
@@ -421,9 +421,9 @@ public abstract class BaseWeapon : MonoBehaviour {
 				}
 			
 		
-				float dist2 = Utils.Get2DDistance(transform.position,controllers.gameController.zombieAIs[i].bodyCenter.position);
+				float bodyDistance = Utils.Get2DDistance(transform.position,controllers.gameController.zombieAIs[i].bodyCenter.position);
 			
-					if (dist2<WeaponsInfo.GetExplosionRange(weaponType)){
+					if (bodyDistance<WeaponsInfo.GetExplosionRange(weaponType)){
 					
 					
 						//weapon specific damage
@@ -446,10 +446,10 @@ public abstract class BaseWeapon : MonoBehaviour {
 	protected bool CheckZombieBossCollisions () {
 
 			if (controllers.gameController.bossAI!=null && controllers.gameController.bossAI.headCenter && controllers.gameController.bossAI.headLife>0){
-					float dist = Utils.Get2DDistance(transform.position,controllers.gameController.bossAI.headCenter.position);
+					float headDistance = Utils.Get2DDistance(transform.position,controllers.gameController.bossAI.headCenter.position);
 				
 					// The boss is a bigger target, so the range is tripled.
-					if (dist<(controllers.gameController.weaponRange[weaponType]*3)){
+					if (headDistance<(controllers.gameController.weaponRange[weaponType]*3)){
 					
 						
 						if(weaponType ==WeaponTypes.Axe || weaponType == WeaponTypes.DoubleAxe || weaponType == WeaponTypes.Torch || weaponType ==WeaponTypes.TNT) {
@@ -466,9 +466,9 @@ public abstract class BaseWeapon : MonoBehaviour {
 			}
 			
 			if (controllers.gameController.bossAI!=null && controllers.gameController.bossAI.bodyCenter!=null){
-				float dist2 = Utils.Get2DDistance(transform.position,controllers.gameController.bossAI.bodyCenter.position);
+				float bodyDistance = Utils.Get2DDistance(transform.position,controllers.gameController.bossAI.bodyCenter.position);
 			
-					if (dist2<(controllers.gameController.weaponRange[weaponType]*3)){
+					if (bodyDistance<(controllers.gameController.weaponRange[weaponType]*3)){
 					
 					
 						//weapon specific damage

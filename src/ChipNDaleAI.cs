@@ -65,10 +65,10 @@ public class ChipNDaleAI : MonoBehaviour {
 				chipNDaleBehaviour = ChipNDaleBehaviours.WaitInLair;
 				idleWaitMaxCurrent = idleWaitMax;
 				idleWaitTime = idleWaitMaxCurrent;
-				Vector3 vec = transform.localScale;
+				Vector3 scale = transform.localScale;
 				// Faces right when leaving the lair; TurnSquirrelsLeft flips it for the return.
-				vec.x = Mathf.Abs(vec.x);
-				transform.localScale = vec;	
+				scale.x = Mathf.Abs(scale.x);
+				transform.localScale = scale;	
 		}
 	
 		private void WaitInLair(){
@@ -93,9 +93,9 @@ public class ChipNDaleAI : MonoBehaviour {
 		}
 	
 		private void TurnSquirrelsLeft(){
-				Vector3 v = transform.localScale;
-				v.x = -Mathf.Abs(v.x);
-				transform.localScale = v;
+				Vector3 scale = transform.localScale;
+				scale.x = -Mathf.Abs(scale.x);
+				transform.localScale = scale;
 		}
 	
 		private void CommenceCarrySquirrelToLair(){

@@ -85,8 +85,7 @@ public static class DeviceTypes
     public static void DetermineDeviceNewOld()
     {
 		// Always stores false, so GetDeviceNew is false outside the editor.
-		bool isNew = false;
-        PlayerPrefsX.SetBool(deviceNewOldString, isNew);
+        PlayerPrefsX.SetBool(deviceNewOldString, false);
     }
 
 	public static bool GetDeviceNew()

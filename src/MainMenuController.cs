@@ -76,18 +76,18 @@ public class MainMenuController : MonoBehaviour {
 			Destroy(buttonReset);
 		}
 		Destroy(gameCenterButton.gameObject);
-		float newAspect = Utils.GetSceneAspect();
-		Debug.Log("screenAspect="+newAspect);
+		float sceneAspect = Utils.GetSceneAspect();
+		Debug.Log("screenAspect="+sceneAspect);
 		// Wide screens scale the background up, 1.2 above an aspect of 1.76 and 1.15 above 1.59,
 		// so it covers the extra width.
-		if(newAspect>1.76){
-			float offset = 1.2f;
-			mainMenuBackground.localScale = new Vector3(offset,offset,offset);
-		}else if(newAspect>1.59f){
-			float offset = 1.15f;
-			mainMenuBackground.localScale = new Vector3(offset,offset,offset);
+		if(sceneAspect>1.76){
+			float backgroundScale = 1.2f;
+			mainMenuBackground.localScale = new Vector3(backgroundScale,backgroundScale,backgroundScale);
+		}else if(sceneAspect>1.59f){
+			float backgroundScale = 1.15f;
+			mainMenuBackground.localScale = new Vector3(backgroundScale,backgroundScale,backgroundScale);
 		}
-		// Creates the music object the game scene later finds and destroys by the same name.
+		// Creates the music object that OnStartGame later finds and destroys by the same name.
 		CreatePersistentObject.Create(menuMusic);
 		InitGUIManagerDictionary();
 		// Every page is disabled first so that only Main shows.
@@ -117,7 +117,7 @@ public class MainMenuController : MonoBehaviour {
 		// Walks the enum from MainMenu to SelectLevel, so every value in that range needs a scene object
 		// named "GUI" plus the value name.
 		for(MenuPages menuPage=MenuPages.MainMenu;menuPage<=MenuPages.SelectLevel;menuPage++){//starts with MainMenu and ends with SelectLevel
-			guiManagers[menuPage]=GameObject.Find("GUI"+menuPage.ToString()).GetComponent<GUIManager>() as GUIManager;
+			guiManagers[menuPage]=GameObject.Find("GUI"+menuPage.ToString()).GetComponent<GUIManager>();
 			continue;
 		}
 	}
@@ -152,10 +152,10 @@ public class MainMenuController : MonoBehaviour {
 					levelSlots[levelNum].SetSquirrelsActive(rescuedSquirrels);
 				}
 				//init button
-				tk2dButtonSelectInt butt = slot.GetComponent<tk2dButtonSelectInt>();
-				butt.targetObject = gameObject;
+				tk2dButtonSelectInt slotButton = slot.GetComponent<tk2dButtonSelectInt>();
+				slotButton.targetObject = gameObject;
 				// The button message is the 0-based level index that OnSelectLevel receives.
-				butt.message = levelNum;
+				slotButton.message = levelNum;
 				levelNum++;
 			}
 		}

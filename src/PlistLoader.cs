@@ -78,8 +78,7 @@ public class PlistLoader:MonoBehaviour {
 			yield return www;
 			if(www.error!=null && forceDownload)
 			{
-				var errorString = www.error;
-				Debug.Log(errorString);
+				Debug.Log(www.error);
 			}
 			// A failed download keeps the saved plist and the flag, so the next start tries again.
 			if(www.error==null)

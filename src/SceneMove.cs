@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class SceneMove : MonoBehaviour {
 	private GameObject gameCamera;
-	private float pointInPixels;
+	private float worldUnitsPerPixel;
 	private float cameraWidth;
 	private float MIN_POSITION_CURRENT=0;
 	private float MAX_POSITION_CURRENT=5000;
@@ -21,7 +21,7 @@ public class SceneMove : MonoBehaviour {
 		currentPosition=0;
 		
 		cameraWidth=Mathf.Abs(Camera.mainCamera.ScreenToWorldPoint(new Vector3(Camera.mainCamera.pixelWidth,0,0)).x*2);
-		pointInPixels=cameraWidth/Camera.mainCamera.pixelWidth;
+		worldUnitsPerPixel=cameraWidth/Camera.mainCamera.pixelWidth;
 		
 		currentScale=360f;
 		
@@ -46,14 +46,14 @@ public class SceneMove : MonoBehaviour {
 		
 	}
 	
-	bool FutureRightIntersection(float offset, Vector3 offsetVector){
+	bool FutureRightIntersection(float offset, Vector3 targetPosition){
 		// True when the camera's right edge would reach cameraMax.
-		return 	!(offsetVector.x+controllers.gameView.cameraLeft.localPosition.x<controllers.gameView.cameraMax.position.x);
+		return 	!(targetPosition.x+controllers.gameView.cameraLeft.localPosition.x<controllers.gameView.cameraMax.position.x);
 		
 	}
 	
-	bool FutureLeftIntersection(float offset, Vector3 offsetVector){
-		return 	!(offsetVector.x+controllers.gameView.cameraRight.localPosition.x>controllers.gameView.cameraMin.position.x);
+	bool FutureLeftIntersection(float offset, Vector3 targetPosition){
+		return 	!(targetPosition.x+controllers.gameView.cameraRight.localPosition.x>controllers.gameView.cameraMin.position.x);
 		
 	}
 	
@@ -71,20 +71,20 @@ public class SceneMove : MonoBehaviour {
 		
 				
 		// Converts the drag from pixels to world units.
-		currentPosition-=offset*pointInPixels;
+		currentPosition-=offset*worldUnitsPerPixel;
 		
 		Vector3 start=Camera.mainCamera.transform.position;
-		Vector3 offsetVector=new Vector3(start.x-offset*pointInPixels,start.y,start.z);
+		Vector3 targetPosition=new Vector3(start.x-offset*worldUnitsPerPixel,start.y,start.z);
 		
 		float cameraHalfSize=controllers.pinchZoom.GetCameraHalfSize();
 		
-		bool leftDistanceExceeded=FutureLeftIntersection(offset,offsetVector);
-		bool RightDistanceExceeded=FutureRightIntersection(offset,offsetVector);
+		bool leftDistanceExceeded=FutureLeftIntersection(offset,targetPosition);
+		bool RightDistanceExceeded=FutureRightIntersection(offset,targetPosition);
 		
 		// A move that would cross a bound pins the camera to that bound. The left bound is checked
 		// first.
 		if(!leftDistanceExceeded && !RightDistanceExceeded){
-			Camera.mainCamera.transform.position=offsetVector;
+			Camera.mainCamera.transform.position=targetPosition;
 		}else if(leftDistanceExceeded){
 			Camera.mainCamera.transform.position=new Vector3(controllers.gameView.cameraMin.position.x+controllers.gameView.cameraLeft.localPosition.x,Camera.mainCamera.transform.position.y,Camera.mainCamera.transform.position.z);
 		}else if(RightDistanceExceeded){

@@ -57,23 +57,22 @@ public class StoreController : MonoBehaviour {
 	void CreateWeaponsCards () {
 		weaponsTotal = weaponsColumns * weaponsRows;
 		weaponsCards = new WeaponsCard[weaponsTotal];
-		int weaponsStart = 0;
-		int weaponsArray = 0;
+		int cardIndex = 0;
 		
-		WeaponTypes weaponsTemp = WeaponTypes.Axe;
-		for (int i = weaponsStart; i < weaponsColumns; i ++) {
+		WeaponTypes weaponType = WeaponTypes.Axe;
+		for (int i = 0; i < weaponsColumns; i ++) {
 			for (int j = 0; j < weaponsRows; j ++) {
 				Vector3 workingPosition = new Vector3 (weaponsCardsPosition.position.x + i * weaponsSpacingHorizontal, weaponsCardsPosition.position.y - (j * weaponsSpacingVertical), weaponsCardsPosition.position.z);
 				GameObject goTempCard = Instantiate (weaponsCardPrefab, workingPosition, Quaternion.identity) as GameObject;
 				goTempCard.transform.parent = weaponsCardsPosition;
 				WeaponsCard tempCard = goTempCard.GetComponent<WeaponsCard>();
-				tempCard.Init (weaponsTemp, gameObject);
-				weaponsCards[weaponsArray] = tempCard;
-				if (weaponsTemp == WeaponTypes.BurningAccordeon) {
+				tempCard.Init (weaponType, gameObject);
+				weaponsCards[cardIndex] = tempCard;
+				if (weaponType == WeaponTypes.BurningAccordeon) {
 					return;
 				}
-				weaponsArray ++;
-				weaponsTemp ++;
+				cardIndex ++;
+				weaponType ++;
 			}
 		}
 	}
@@ -192,10 +191,10 @@ public class StoreController : MonoBehaviour {
 		int locationsNumber = LevelRegistry.locationsNumber;
 		
 		locationsCards = new LocationsCards[locationsNumber];
-		int coinsDistance = 50;
+		int locationsDistance = 50;
 		for (int i = 0; i < locationsNumber; i ++) {
 			Vector3 workingPosition = new Vector3 (locationsCardsPositions.position.x, locationsCardsPositions.position.y, locationsCardsPositions.position.z);
-			workingPosition.x += i * coinsDistance;
+			workingPosition.x += i * locationsDistance;
 			GameObject goTempCard = Instantiate (locationsCardPrefab, workingPosition, Quaternion.identity) as GameObject;
 			goTempCard.transform.parent = locationsCardsPositions;
 			locationsCards[i] = goTempCard.GetComponent<LocationsCards>();
@@ -211,9 +210,7 @@ public class StoreController : MonoBehaviour {
 		
 		Loader.UnloadBundles();
 		
-		string name = "MenuMusic";
-		
-		CreatePersistentObject.Create(name);
+		CreatePersistentObject.Create("MenuMusic");
 		
 		OnButtonWeapons();
 		

@@ -144,8 +144,7 @@ public class BossAI : MonoBehaviour {
 				}
 				if(!controllers.gameModel.isGamePaused){
 
-						// Runs the method named like the behaviour, e.g. walkToCatapult ->
-						// WalkToCatapult. Renaming a method or enum value breaks this silently.
+						// Runs the method named like the behaviour, e.g. WalkToCatapult. Renaming a method or enum value breaks this silently.
 						StartCoroutine(bossBehaviour.ToString());
 				}
 		}

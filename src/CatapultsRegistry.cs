@@ -41,7 +41,7 @@ public static class CatapultsRegistry
 
 		for ( int i = 0; i < catapultsAmount; i++ )
 		{
-			// Overwrites only the cost; the 30% discount still applies when the price is read.
+			// Overwrites only the cost; GetPrice still returns 30% of it.
 			_catapultSpec[i].SetCost( (int)catapultsCosts[i] );
 		}
 	}

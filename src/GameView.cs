@@ -122,8 +122,7 @@ public class GameView : MonoBehaviour {
 		}
 		
 		
-		// The camera's height is tied to its size, so zooming out raises the view; at minimum size
-		// it sits at levelHeightAdjust-100.
+		// The camera's height is tied to its size, so zooming out raises the view.
 		float y=mainCamera.orthographicSize*0.8f-minScreenSize+levelHeightAdjust-100;	
 		mainCamera.transform.localPosition=Utils.SetY(mainCamera.transform.localPosition,y);
 	}

@@ -107,7 +107,7 @@ public class LevelInfo
     /// Returns a wave timing in the given level
     /// </summary>
     /// <returns>The wave timing in float for the game's internal use</returns>
-    /// <param name="waveNumber">An int that determines how many waves you want to see</param>
+    /// <param name="waveNumber">The index of the wave</param>
 	public float GetWaveTime(int waveNumber)
 	{
         // Reads waves.Length before any null check, so a null array throws here.

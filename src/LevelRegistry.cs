@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using System.Security.Cryptography;
 
-/*level registry holds constants for timings, squirrel amount, coins, and new coins and level text*/
+/*level registry holds the level locks, progress, selected level and location, rescued squirrels and level text*/
 public static class LevelRegistry
 {	
 	/*story in selected level*/
@@ -49,7 +49,7 @@ public static class LevelRegistry
 
         if (!isLocked)
         {
-            // Unlocking also advances saved progress when both numbers are at or past it.
+            // Unlocking also advances the saved progress, as SaveProgress allows.
             SaveProgress(locationN, LevelN);
         }
     }
@@ -117,7 +117,7 @@ public static class LevelRegistry
     /// the levels on a location are required to be solved in order to go further on.
     /// This reflects progress of the player and determines the levels available to be played
     /// </summary>
-    /// <returns>sum of locations and sum of levels</returns>
+    /// <returns>the saved progress location</returns>
     public static int GetProgressLocation()
     {
         return PlayerPrefs.GetInt(locationProgressString, 0);
@@ -140,7 +140,7 @@ public static class LevelRegistry
     }
 
 	///<sumamry>
-	///Returns the top portion of story text (just before the level description start)
+	///Returns the story text of the selected level
 	///</sumamry>
 	public static string GetStory()
 	{
@@ -402,7 +402,7 @@ public static class LevelRegistry
 	}
 
 	///<sumamry>
-	///Returns the bottom portion of story text (description fo the level)
+	///Returns the story text of the selected level, as GetStory does
 	///</sumamry>
 	public static string GetLevelStory()
 	{

@@ -172,7 +172,7 @@ public class Mine : BaseWeapon {
 		controllers.cameraShake.StartShake(1);
 		explosion.emit=true;
 		weaponImage.active=false;
-		// A direct hit deals its own damage; every zombie within explosion range takes area damage.
+		// A mine's weapon range is 0, so only the area check deals damage, to every zombie in range.
 		if (CheckZombieCollisions() || CheckZombieBossCollisions()){
 			Debug.Log("mine exploded!");
 		}

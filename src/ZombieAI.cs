@@ -352,7 +352,7 @@ public class ZombieAI : MonoBehaviour {
 		if(!controllers.gameModel.isGamePaused)
 		{
 			// Update starts a coroutine named after the current behaviour every unpaused frame, so
-			// each ZombieBehaviours value must match a public method name here (Spawn,
+			// each ZombieBehaviours value must match a method name here (Spawn,
 			// WalkToCatapult, AttackRock, Die and so on).
 			StartCoroutine(behaviour.ToString());
 		}
